@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using Renci.SshNet;
+
+namespace DorbeNor.Enova.Export.VALTARO
+{
+    public class FtpDataStore : DataStore
+    {
+        public string PrivateKeyPath { get; set; }
+        public string PrivateKeyPassword { get; set; }
+        public string Host { get; set; }
+
+        public string User { get; set; }
+
+        public string Password { get; set; }
+
+        public string Directory { get; set; }
+
+        public override void Store(string name, byte[] data)
+        {
+            var passwordAuthMethod = new PasswordAuthenticationMethod(User, Password);
+            var keyAuthMethod = new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
+
+            using (var sftp = new SftpClient(new ConnectionInfo(Host, 22, User, passwordAuthMethod, keyAuthMethod)))
+            {
+                sftp.Connect();
+                using (var stream = new MemoryStream(data))
+                {
+                    sftp.UploadFile(stream, Directory + name);
+                    SentMail = true;
+                }
+            }
+        }
+
+        public string Test()
+        {
+            var passwordAuthMethod = new PasswordAuthenticationMethod(User, Password);
+            var keyAuthMethod = new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
+
+            using (var ftpClient = new SftpClient(new ConnectionInfo(Host, 22, User, passwordAuthMethod, keyAuthMethod)))
+            {
+                ftpClient.Connect();
+                string firstNExists = ftpClient.ListDirectory(@"\").Take(10).Aggregate(string.Empty,
+                    (s, file) =>
+                        s + file.FullName +
+                        Environment.NewLine);
+                return "Current server working directory items: " + firstNExists;
+            }
+        }
+    }
+}

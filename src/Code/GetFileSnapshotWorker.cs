@@ -1,0 +1,24 @@
+using Soneta.Business;
+
+namespace DorbeNor.Enova.Export.VALTARO
+{
+    public class GetFileSnapshotWorker
+    {
+        [Context]
+        public Snapshot Snapshot { get; set; }
+
+        [Action("Zapisz plik...",
+           Icon = ActionIcon.DOWNLOAD,
+           Target = ActionTarget.ToolbarWithText,
+           Mode = ActionMode.Progress)]
+        public object Action()
+        {
+            if (Snapshot.FileData != null && !string.IsNullOrWhiteSpace(Snapshot.FileName))
+            {
+                return new NamedStream(Snapshot.FileName, Snapshot.FileData);
+            }
+
+            return null;
+        }
+    }
+}

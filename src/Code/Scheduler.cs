@@ -1,0 +1,40 @@
+using System;
+using DorbeNor.Enova.Export.VALTARO.Absences;
+using DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime;
+using DorbeNor.Enova.Export.VALTARO.VacationBalances;
+using DorbeNor.Enova.Export.VALTARO.WorkingTime;
+using Soneta.Business.Db;
+
+namespace DorbeNor.Enova.Export.VALTARO
+{
+
+    public static class Scheduler
+    {
+        public static void Action(TaskCalculator tc)
+        {
+        }
+
+        public static void RunItem(Runner runner, SimpleScheduleItem item)
+        {
+            switch (item.ExporterType)
+            {
+                case ExporterTypeOption.Absences:
+                case ExporterTypeOption.AbsencesTerminated:
+                    runner.Run(new Absences.Exporter(item, item.ExporterType), item.Period);
+                    break;
+                case ExporterTypeOption.PlannedWorkingTime:
+                case ExporterTypeOption.PlannedWorkingTimeTerminated:
+                    runner.Run(new PlannedWorkingTime.Exporter(item, item.ExporterType), item.Period);
+                    break;
+                case ExporterTypeOption.WorkingTime:
+                    runner.Run(new WorkingTime.Exporter(item, item.ExporterType), item.Period);
+                    break;
+                case ExporterTypeOption.VacationBalances:
+                    runner.Run(new VacationBalances.Exporter(item, item.ExporterType), item.Period);
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DorbeNor.Enova.Export.VALTARO
+{
+    public class SimSchItems : ExportVALTAROModule.SimpleScheduleItemTable
+    {
+    }
+}

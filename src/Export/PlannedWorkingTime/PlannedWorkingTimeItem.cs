@@ -1,0 +1,85 @@
+using Soneta.Business;
+using Soneta.Types;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
+{
+    public class PlannedWorkingTimeItem : SnapshotItem, IPlannedWorkingTimeItem
+    {
+        public PlannedWorkingTimeItem(RowCreator creator)
+            : base(creator)
+        {
+        }
+
+        public PlannedWorkingTimeItem(Snapshot snapshot)
+            : base(SnapshotItemType.PlannedWorkingTime, snapshot)
+        {
+        }
+
+        private static IEnumerable<((string, FromTo, string), IPlannedWorkingTimeItem)> InternalCompare(Snapshot oldSnap, Snapshot newSnap, ExporterTypeOption view)
+        {
+            var dictionaryNew = oldSnap?.Items.ToDictionary(s => (s.Pracownik, s.Period, s.Code))
+                ?? new System.Collections.Generic.Dictionary<(string, FromTo, string), SnapshotItem>();
+            var condition = newSnap.Items.Where(x => flagCondition((IPlannedWorkingTimeItem)x));
+
+            bool flagCondition(IPlannedWorkingTimeItem x) => x.AcceptedExporters.HasFlag(view) || (view == ExporterTypeOption.PlannedWorkingTimeTerminated && x.AcceptedExporters.HasFlag(ExporterTypeOption.PlannedWorkingTime));
+
+            var dictionaryOld = condition.ToDictionary(g => (g.Pracownik, g.Period, g.Code));
+
+            foreach (var newItem in dictionaryOld)
+            {
+                var oldItem = dictionaryNew.ContainsKey(newItem.Key) ? dictionaryNew[newItem.Key] : null;
+                var curItem = newItem.Value;
+
+                if (oldItem == null)
+                {
+                    if (curItem.AcceptedExporters.HasFlag(view) && !(view == ExporterTypeOption.PlannedWorkingTime && curItem.AcceptedExporters != ExporterTypeOption.PlannedWorkingTime))
+                    {
+                        yield return (newItem.Key, (IPlannedWorkingTimeItem)newItem.Value);
+                    }
+
+                    continue;
+                }
+
+                dictionaryNew.Remove(newItem.Key);
+                if (Math.Abs(oldItem.Units - curItem.Units) < 0.0001)
+                {
+                    continue;
+                }
+
+                if (curItem.AcceptedExporters.HasFlag(view) && !(view == ExporterTypeOption.PlannedWorkingTime && newItem.Value.AcceptedExporters != ExporterTypeOption.PlannedWorkingTime))
+                {
+                    yield return (newItem.Key, (IPlannedWorkingTimeItem)newItem.Value);
+                }
+            }
+        }
+
+        internal static IEnumerable<IPlannedWorkingTimeItem> Compare(Snapshot snapshot, ExporterTypeOption view)
+        {
+            var exportModule = ExportVALTAROModule.GetInstance(snapshot);
+            var snaps = exportModule.Snapshots.GetPrevRange(snapshot, view).ToArray();
+            Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem> dictionaryNew = new Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem>();
+
+            for (var i = 1; i < snaps.Length; i++)
+            {
+                foreach (var item in InternalCompare(snaps[i - 1], snaps[i], view))
+                {
+                    var itemKey = item.Item1;
+                    var itemValue = item.Item2;
+                    dictionaryNew[itemKey] = itemValue;
+                }
+            }
+
+            foreach (var item in InternalCompare(snaps.LastOrDefault(), snapshot, view))
+            {
+                var itemKey = item.Item1;
+                var itemValue = item.Item2;
+                dictionaryNew[itemKey] = itemValue;
+            }
+
+            return dictionaryNew.Values;
+        }
+    }
+}

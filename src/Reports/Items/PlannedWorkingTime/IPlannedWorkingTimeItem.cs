@@ -1,0 +1,9 @@
+using Soneta.Types;
+
+namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
+{
+    public interface IPlannedWorkingTimeItem : ISnapshotItem
+    {
+        string Tag { get; }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using Soneta.Business;
+using Soneta.Kalend;
+using Soneta.Types;
+using DorbeNor.Enova.Export.VALTARO;
+using DorbeNor.Utils.Enova.ExtensionMethods;
+using Soneta.Core;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace DorbeNor.Enova.Export.VALTARO
+{
+    public class TestAbsenceConditionWorker
+    {
+        public class TestAbsenceConditionWorkerParams : ContextBase
+        {
+            private class ReadOnlyViewInfo : ViewInfo
+            {
+                public ReadOnlyViewInfo()
+                {
+                    this.ResourceName = "TestAbsenceConditionWorkerParamsNieobecnosci";
+                    this.ReadOnly = true;
+                }
+            }
+
+            public TestAbsenceConditionWorkerParams(Context context) : base(context)
+            {
+            }
+
+            [Required, Caption("Nieobecność")]
+            public Nieobecnosc Nieobecnosc { get; set; }
+
+            public object GetListNieobecnosc()
+            {
+                var v = KalendModule.GetInstance(this).Nieobecnosci.WgZrodlo.CreateView();
+
+                var item = new LookupInfo.TableItem(v, RowCondition.Empty, "Info");
+                item.ViewInfoType = typeof(ReadOnlyViewInfo);
+                return item;
+            }
+        }
+
+        [Context]
+        public Context Context { get; set; }
+
+        [Action("Testuj warunek",
+            Icon = ActionIcon.Information,
+            Mode = default(ActionMode),
+            Target = ActionTarget.ToolbarWithText)]
+        public object Test()
+        {
+            var par = QueryContextInformation.Create(
+                (TestAbsenceConditionWorkerParams pars) =>
+                {
+                    var r = Context.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
+                    if (r == null) return null;
+
+                    if (r.Module.AbsMappings.GetMapping(pars.Nieobecnosc) != r)
+                    {
+                        return $"Warunek nie jest spełniony";
+                    }
+                    else { 
+                        return $"Warunek jest spełniony"; 
+                    }
+                }
+                );
+            return par;
+        }
+
+        public static bool IsEnabledTest(Context ctx)
+        {
+            var r = ctx.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
+            if (r == null) return false;
+            return !string.IsNullOrWhiteSpace(r.Condition);
+        }
+
+        public static bool IsVisibleTest(UILocation location)
+        {
+            if (location == null) return false;
+            return location.PageXmlName == "ExporterAbsences";
+        }
+    }
+}

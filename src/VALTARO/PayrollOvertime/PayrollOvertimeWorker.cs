@@ -1,0 +1,43 @@
+using ClosedXML.Excel;
+using DorbeNor.Enova.Export.VALTARO.Reports.Helpers;
+using Soneta.Business;
+using System.IO;
+
+namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime;
+
+public class PayrollOvertimeWorker
+{
+    [Context]
+    public Context Context { get; set; }
+
+    [Context]
+    public WorkerParameters Params { get; set; }
+
+    [Action("Nadgodziny - raport dla payroll",
+        Target = ActionTarget.Menu,
+        Mode = ActionMode.SingleSession | ActionMode.Progress)]
+    public NamedStream Generate()
+    {
+        string fileName = $"Overtime payroll report {Params.Period}.xlsx";
+                    
+        using var session = Context.Login.CreateSession(false, false);
+                
+        using var workbook = new XLWorkbook();
+        var logic = new Logic(Params, session);
+        logic.Execute(workbook);
+
+        if (workbook.Worksheets.Count == 0)
+        {
+            throw new System.Exception("Brak danych z NGA w zadanym okresie / There are no NGA data in given period.");
+        }
+
+        var data = new byte[] { };
+
+        using (var stream = new MemoryStream())
+        {
+            workbook.SaveAs(stream);
+            data = stream.ToArray();
+            return new NamedStream(fileName.Replace("/", "."), data);
+        }
+    }
+}
