@@ -41,7 +41,7 @@ namespace DorbeNor.Enova.Export.VALTARO
             using (var ftpClient = new SftpClient(new ConnectionInfo(Host, 22, User, passwordAuthMethod, keyAuthMethod)))
             {
                 ftpClient.Connect();
-                string firstNExists = ftpClient.ListDirectory(@"\").Take(10).Aggregate(string.Empty,
+                string firstNExists = ftpClient.ListDirectory("/").Take(10).Aggregate(string.Empty,
                     (s, file) =>
                         s + file.FullName +
                         Environment.NewLine);

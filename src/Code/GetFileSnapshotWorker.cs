@@ -1,5 +1,7 @@
 using Soneta.Business;
 
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.GetFileSnapshotWorker), typeof(DorbeNor.Enova.Export.VALTARO.Snapshot))]
+
 namespace DorbeNor.Enova.Export.VALTARO
 {
     public class GetFileSnapshotWorker

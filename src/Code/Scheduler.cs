@@ -12,6 +12,21 @@ namespace DorbeNor.Enova.Export.VALTARO
     {
         public static void Action(TaskCalculator tc)
         {
+            Runner runner = new Runner();
+            runner.Store = new ExporterEnovaConfig(tc).GetDataStore();
+            var items = ExportVALTAROModule.GetInstance(tc).SimSchItems.WgLocked[false]
+                .Where(x => ((DateTime)x.InvokeDate).AddMinutes(x.InvokeTime.TotalMinutes) <= tc.Time)
+                .OrderBy(x => x.InvokeDate).ThenBy(x => x.InvokeTime).ToArray();
+            foreach (SimpleScheduleItem item in items)
+            {
+                RunItem(runner, item);
+                using (var t = tc.Session.Logout(true))
+                {
+                    item.Locked = true;
+                    t.Commit();
+                }
+                tc.Session.Save();
+            }
         }
 
         public static void RunItem(Runner runner, SimpleScheduleItem item)

@@ -1,6 +1,8 @@
 using Soneta.Business;
 using Soneta.Business.UI;
 
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.SnapshotExtender), typeof(DorbeNor.Enova.Export.VALTARO.Snapshot))]
+
 namespace DorbeNor.Enova.Export.VALTARO
 {
     public class SnapshotExtender

@@ -1,8 +1,9 @@
-using DorbeNor.Utils.Enova.ExtensionMethods;
 using Soneta.Business;
 using Soneta.Business.UI;
 using System.IO;
 using System.Xml;
+
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.Config.ExporterConfig), typeof(DorbeNor.Enova.Export.VALTARO.ExporterEnovaConfig))]
 
 namespace DorbeNor.Enova.Export.VALTARO.Config
 {

@@ -1,4 +1,3 @@
-using DorbeNor.Enova.Export.VALTARO.Personel;
 using Soneta.Business;
 using Soneta.Kadry;
 using Soneta.Kalend;

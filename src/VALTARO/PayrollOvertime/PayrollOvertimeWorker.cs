@@ -3,6 +3,8 @@ using DorbeNor.Enova.Export.VALTARO.Reports.Helpers;
 using Soneta.Business;
 using System.IO;
 
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime.PayrollOvertimeWorker), typeof(Soneta.Kadry.Pracownicy))]
+
 namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime;
 
 public class PayrollOvertimeWorker

@@ -13,7 +13,6 @@ using Soneta.Scripting;
 using Soneta.Tools;
 using Soneta.Types;
 
-using DorbeNor.Enova.Core;
 using DorbeNor.Enova.Export.VALTARO;
 using DorbeNor.Utils.Core.Parsers.Csv;
 using Soneta.Worktime.WorkingTime.Utility;

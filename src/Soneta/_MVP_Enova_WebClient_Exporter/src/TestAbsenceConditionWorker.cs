@@ -3,10 +3,11 @@ using Soneta.Business;
 using Soneta.Kalend;
 using Soneta.Types;
 using DorbeNor.Enova.Export.VALTARO;
-using DorbeNor.Utils.Enova.ExtensionMethods;
 using Soneta.Core;
 using System.IO;
 using Newtonsoft.Json;
+
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.TestAbsenceConditionWorker), typeof(DorbeNor.Enova.Export.VALTARO.AbsMappings))]
 
 namespace DorbeNor.Enova.Export.VALTARO
 {

@@ -2,6 +2,8 @@ using System;
 using Newtonsoft.Json;
 using Soneta.Business;
 
+[assembly: Worker(typeof(DorbeNor.Enova.Export.VALTARO.TestRunScheduleItemWorker), typeof(DorbeNor.Enova.Export.VALTARO.SimpleScheduleItem))]
+
 namespace DorbeNor.Enova.Export.VALTARO
 {
     public class TestRunScheduleItemWorker

@@ -1,4 +1,5 @@
 using DorbeNor.Enova.Export.VALTARO.Reports.Base;
+using DorbeNor.Enova.Export.VALTARO.Reports.Helpers;
 using Soneta.Business;
 using Soneta.Kadry;
 using Soneta.Kalend;

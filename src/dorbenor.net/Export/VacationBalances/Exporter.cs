@@ -1,6 +1,4 @@
-using DorbeNor.Enova.Export.VALTARO.EmployeeContracts;
 using DorbeNor.Enova.Export.VALTARO.VacationBalances;
-using DorbeNor.Enova.Export.VALTARO.VacationBalances.Calculators;
 using DorbeNor.Utils.Core.Parsers.Csv;
 using Soneta.Business;
 using Soneta.Kadry;

@@ -32,7 +32,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                 if (previousSnapshotState == null)
                 {
-                    yield return snapshotState;
+                    yield return (IWorkingTimeItem)snapshotState;
                     continue;
                 }
 
@@ -42,7 +42,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     continue;
                 }
 
-                yield return snapshotState;
+                yield return (IWorkingTimeItem)snapshotState;
             }
 
             var rest = prev.Where(x => snapshot.Period.Contains(x.Value.Period));
@@ -72,7 +72,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                 if (prevState == null)
                 {
-                    yield return snapshotState;
+                    yield return (IWorkingTimeItem)snapshotState;
                     continue;
                 }
 

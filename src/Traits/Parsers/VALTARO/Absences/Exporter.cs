@@ -1,4 +1,3 @@
-using DorbeNor.Utils.Core.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,18 +9,10 @@ using Soneta.Kasa;
 using Soneta.Types;
 using Soneta.Ksiega;
 using DorbeNor.Utils.Core.Parsers.Csv;
-using DorbeNor.Enova.Export.VALTARO.Parameters;
-using DorbeNor.Utils.Core.Parsers.Sftp;
-using Renci.SshNet.Common;
-using Renci.SshNet;
-using DorbeNor.Utils.Core.Logging;
 using System.IO;
 using Soneta.Reports;
-using DorbeNor.Enova.Export.VALTARO.Daty;
-using DorbeNor.Enova.Export.VALTARO.Utils;
 using static DorbeNor.Enova.Export.VALTARO.Absences.AbsencesCalculator;
 using DorbeNor.Enova.Export.VALTARO.Absences;
-using DorbeNor.Enova.Export.VALTARO.Ksiega;
 using Soneta.Core;
 using Path = System.IO.Path;
 

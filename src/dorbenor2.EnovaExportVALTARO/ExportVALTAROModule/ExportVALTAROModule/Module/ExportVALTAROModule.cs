@@ -565,7 +565,7 @@ public class ExportVALTAROModule : Soneta.Business.Module {
     }
     protected SnapshotItemRow([Required] SnapshotItemType typ, [Required] Snapshot snapshot)
     : base(true) {
-      if (typ == SnapshotItemType.NULL) throw new RequiredException(this, "Typ");
+      if (typ == 0) throw new RequiredException(this, "Typ");
       if (snapshot == null) throw new RequiredException(this, "Snapshot");
       GetRecord();
       record.Typ = typ;
@@ -1058,7 +1058,7 @@ public class ExportVALTAROModule : Soneta.Business.Module {
       }
       set {
         SimpleScheduleItemSchema.ExporterTypeBeforeEdit?.Invoke(this, ref value);
-        if (value == ExporterTypeOption.Null) throw new RequiredException(this, "ExporterType");
+        if (value == ExporterTypeOption.None) throw new RequiredException(this, "ExporterType");
         GetEdit(record is null, false);
         this.record.ExporterType = value;
         if (State != RowState.Detached) ResyncSet(keyInfoSimpleScheduleItemWgExporterTypeInvokeDateInvokeTime);
@@ -1182,7 +1182,7 @@ public class ExportVALTAROModule : Soneta.Business.Module {
       internal ExporterTypeRequiredVerifier(IRow row) : base(row, "ExporterType") {
       }
       protected override bool IsValid() {
-        return ((SimpleScheduleItemRow)Row).ExporterType != ExporterTypeOption.Null;
+        return ((SimpleScheduleItemRow)Row).ExporterType != ExporterTypeOption.None;
       }
     }
     private class InvokeDateRequiredVerifier : RequiredVerifier {

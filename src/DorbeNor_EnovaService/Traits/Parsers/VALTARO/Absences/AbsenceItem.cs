@@ -1,4 +1,3 @@
-using DorbeNor.Enova.Export.VALTARO.Ksiega;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,6 @@
+namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
+{
+    public interface IWorkingTimeItem : ISnapshotItem
+    {
+    }
+}

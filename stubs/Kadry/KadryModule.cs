@@ -1,0 +1,25 @@
+// Stand-in of enova365 (Soneta.Kadry) for running the add-on outside the host: the HR module.
+using Soneta.Business;
+
+namespace Soneta.Kadry
+{
+    public class KadryModule : Module
+    {
+        private static readonly ModuleInfo info = new ModuleInfo(s => new KadryModule(s));
+
+        private KadryModule(Session session) : base(session)
+        {
+        }
+
+        public static KadryModule GetInstance(ISessionable session) => (KadryModule)session.Session.Modules[info];
+
+        public Pracownicy Pracownicy => PlainTables.Table<Pracownicy>(this, typeof(Pracownik));
+
+        public PracHistorie PracHistorie => PlainTables.Table<PracHistorie>(this, typeof(PracHistoria));
+    }
+
+    public static class KadryExtensions
+    {
+        public static KadryModule GetKadry(this Session session) => KadryModule.GetInstance(session);
+    }
+}
