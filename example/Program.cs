@@ -83,7 +83,8 @@ namespace Example
                     }
                     return "loaded " + w[1];
                 case "list":
-                    return Show(session.Tables.Of(SessionReader.RowType(w[1])).Where(r => SessionReader.RowType(w[1]).IsInstanceOfType(r)));
+                    var type = SessionReader.RowType(w[1], false);
+                    return Show(session.Tables.Of(type).Where(type.IsInstanceOfType));
                 case "delete":
                     FindRow(w[1], w[2]).Delete();
                     return "deleted";
@@ -93,6 +94,10 @@ namespace Example
                     var row = FindRow(w[2], w[3]);
                     var extender = CreateWorker(Registered(row.GetType()).First(t => t.GetProperty(w[1]) != null), NewContext(row), row);
                     return Show(extender.GetType().GetProperty(w[1]).GetValue(extender));
+                case "call":
+                    var split = w[1].LastIndexOf('.');
+                    var helper = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(w[1].Substring(0, split))).First(t => t != null);
+                    return Show(helper.GetMethod(w[1].Substring(split + 1)).Invoke(null, new object[] { FindRow(w[2], w[3]) }));
                 case "config":
                     return Config(w.Skip(1).ToArray());
                 case "schedule":
@@ -107,7 +112,7 @@ namespace Example
 
         private Row FindRow(string typeName, string id)
         {
-            var type = SessionReader.RowType(typeName);
+            var type = SessionReader.RowType(typeName, false);
             return session.Tables.Of(type).FirstOrDefault(r => type.IsInstanceOfType(r) && r.ID.ToString() == id)
                 ?? throw new Exception($"No {typeName} {id}");
         }

@@ -90,7 +90,7 @@ namespace Soneta.Business
 
         public SubTable<TRow> this[params object[] values] => new SubTable<TRow>(this, values);
 
-        public TRow Find(params object[] values) => (TRow)base.Find(values);
+        public new TRow Find(params object[] values) => (TRow)base.Find(values);
     }
 
     /// <summary>Table definitions of the stand-in's own rows: one table a row class, named after it.</summary>

@@ -79,10 +79,10 @@ namespace Soneta.Business
             return ValueParser.Parse(text, type);
         }
 
-        public static Type RowType(string name)
+        public static Type RowType(string name, bool concrete = true)
         {
             return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(Row).IsAssignableFrom(t))
+                .FirstOrDefault(t => t.Name == name && !(concrete && t.IsAbstract) && typeof(Row).IsAssignableFrom(t))
                 ?? throw new ArgumentException($"Nieznany rodzaj wiersza: {name}.");
         }
 

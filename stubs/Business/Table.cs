@@ -86,7 +86,7 @@ namespace Soneta.Business
         public Session Session { get; private set; }
         public TableInfo TableInfo { get; private set; }
         public string TableName => TableInfo.Name;
-        public Module Module => TableInfo.ModuleType == null ? null : Session.Modules.Of(TableInfo.ModuleType);
+        protected Module Module => TableInfo.ModuleType == null ? null : Session.Modules.Of(TableInfo.ModuleType);
         internal IEnumerable<Row> Rows => AllRows.Where(r => r.State != RowState.Deleted);
 
         internal void Load(Session session, TableInfo info)
@@ -145,9 +145,9 @@ namespace Soneta.Business
 
         public IQueryable<T> AsQuery<T>() where T : Row => Rows.OfType<T>().AsQueryable();
 
-        public Row this[int id] => Find(id);
+        protected Row this[int id] => Find(id);
 
-        public Row[] this[int[] ids]
+        protected Row[] this[int[] ids]
         {
             get
             {
@@ -169,7 +169,7 @@ namespace Soneta.Business
 
     public abstract class GuidedTable : Table
     {
-        public Row this[Guid guid] => Rows.FirstOrDefault(r => ((GuidedRow)r).Guid == guid);
+        protected Row this[Guid guid] => Rows.FirstOrDefault(r => ((GuidedRow)r).Guid == guid);
     }
 
     public class RowCreator
