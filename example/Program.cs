@@ -214,7 +214,9 @@ namespace Example
                 case "get":
                     return Show(w[1].Split('.').Aggregate((object)page, (o, name) => o.GetType().GetProperty(name).GetValue(o)));
                 case "call":
-                    return Show(typeof(ExporterConfig).GetMethod(w[1]).Invoke(page, null));
+                    var path = w[1].Split('.');
+                    var owner = path.SkipLast(1).Aggregate((object)page, (o, name) => o.GetType().GetProperty(name).GetValue(o));
+                    return Show(owner.GetType().GetMethod(path.Last()).Invoke(owner, null));
                 case "commit":
                     ((ICommittable)page).OnCommitting(page.Context);
                     session.Save();

@@ -90,6 +90,8 @@ namespace Soneta.Business
 
         public SubTable<TRow> this[params object[] values] => new SubTable<TRow>(this, values);
 
+        public new SubTable<TRow> this[RowCondition condition] => base[condition];
+
         public new TRow Find(params object[] values) => (TRow)base.Find(values);
     }
 
