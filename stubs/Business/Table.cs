@@ -9,8 +9,11 @@ namespace Soneta.Business
 {
     public class TableInfo
     {
-        internal static readonly List<TableInfo> All = new List<TableInfo>();
-        internal readonly List<KeyInfo> Keys = new List<KeyInfo>();
+        private static readonly object sync = new object();
+
+        // copied on write: sessions of parallel logins read them while new tables and keys are declared
+        internal static IReadOnlyList<TableInfo> All = new TableInfo[0];
+        internal IReadOnlyList<KeyInfo> Keys = new KeyInfo[0];
 
         protected TableInfo(string name, Type tableType, Type rowType, Type recordType)
         {
@@ -25,7 +28,18 @@ namespace Soneta.Business
                     ModuleType = t.DeclaringType;
                 }
             }
-            All.Add(this);
+            lock (sync)
+            {
+                All = All.Append(this).ToArray();
+            }
+        }
+
+        internal void AddKey(KeyInfo key)
+        {
+            lock (sync)
+            {
+                Keys = Keys.Append(key).ToArray();
+            }
         }
 
         public string Name { get; }
@@ -63,7 +77,7 @@ namespace Soneta.Business
         {
             TableInfo = tableInfo;
             Creator = creator;
-            tableInfo.Keys.Add(this);
+            tableInfo.AddKey(this);
         }
 
         public TableInfo TableInfo { get; }
