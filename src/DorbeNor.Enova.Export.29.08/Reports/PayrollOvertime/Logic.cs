@@ -277,7 +277,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
         private void GenerateData(IXLWorksheet worksheet, List<ReportRow> recordsInMonth)
         {
             int row = 3;
-            var data = recordsInMonth.Select(x => (x.ID, x.Surname, x.FirstName, x.LineManager, x.CC, x.WorkingTimeSystem, x.Grade, x.FTE, x.WorkingTimeNorm, x.NumberOfHoursOverPartTimeLimit, x.OvertimeHoursToBePaid50Percent, x.HoursOverPartTimeLimitToBePaid50Percent, x.OvertimeHoursToBePaid100Percent, x.HoursOverPartTimeLimitToBePaid100Percent, x.NumberOfNightHours, x.AdditionalHoursIntern, x.UnderHoursIntern, x.SumOfWorkingHoursIntern, x.StartDate, x.EndDate));
+            var data = recordsInMonth.Select(x => new object[] { x.ID, x.Surname, x.FirstName, x.LineManager, x.CC, x.WorkingTimeSystem, x.Grade, x.FTE, x.WorkingTimeNorm, x.NumberOfHoursOverPartTimeLimit, x.OvertimeHoursToBePaid50Percent, x.HoursOverPartTimeLimitToBePaid50Percent, x.OvertimeHoursToBePaid100Percent, x.HoursOverPartTimeLimitToBePaid100Percent, x.NumberOfNightHours, x.AdditionalHoursIntern, x.UnderHoursIntern, x.SumOfWorkingHoursIntern, x.StartDate, x.EndDate });
             worksheet.Cell(row, 1).InsertData(data);
         }
 
