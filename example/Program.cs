@@ -195,6 +195,7 @@ namespace Example
                 var property = owner.GetType().GetProperty(path.Last());
                 property.SetValue(owner, typeof(Row).IsAssignableFrom(property.PropertyType)
                     ? session.Tables.Of(property.PropertyType).FirstOrDefault(r => r.ID.ToString() == pair[1] || r.ToString() == pair[1])
+                        ?? throw new Exception($"No {property.PropertyType.Name} {pair[1]}")
                     : ValueParser.Parse(pair[1], property.PropertyType));
             }
         }
