@@ -91,14 +91,8 @@ namespace Soneta.Business
         {
             public TableItem(View view, RowCondition condition, string displayField)
             {
-                View = view;
-                Condition = condition;
-                DisplayField = displayField;
             }
 
-            public View View { get; }
-            public RowCondition Condition { get; }
-            public string DisplayField { get; }
             public Type ViewInfoType { get; set; }
         }
     }

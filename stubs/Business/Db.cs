@@ -6,16 +6,8 @@ using Soneta.Business;
 
 namespace Soneta.Business.Db
 {
-    public class BusinessModule : Module
+    public class BusinessModule : PlainModule<BusinessModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new BusinessModule(s));
-
-        private BusinessModule(Session session) : base(session)
-        {
-        }
-
-        public static BusinessModule GetInstance(ISessionable session) => (BusinessModule)session.Session.Modules[info];
-
         public TaskDefs TaskDefs => PlainTables.Table<TaskDefs>(this, typeof(TaskDefinition));
     }
 

@@ -23,12 +23,6 @@ namespace Soneta.Business
         public ICollection<string> Definitions =>
             Database.FeatureDefinitions.TryGetValue(row.GetTableInfo().Name, out var names) ? names : new HashSet<string>();
 
-        public object this[string name]
-        {
-            get => GetHistory(name)[Date.MaxValue];
-            set => SetValue(name, Date.MinValue, value);
-        }
-
         public void SetValue(string name, Date from, object value)
         {
             var tableName = row.GetTableInfo().Name;
@@ -50,7 +44,7 @@ namespace Soneta.Business
             return new FeatureHistory(history);
         }
 
-        public string GetString(string name) => this[name]?.ToString() ?? string.Empty;
+        public string GetString(string name) => GetHistory(name)[Date.MaxValue].ToString();
 
         public Time GetTime(string name) => GetString(name) is var text && text.Length > 0 ? Time.Parse(text) : Time.Zero;
 

@@ -315,8 +315,6 @@ namespace Soneta.Business
             this.data = data;
         }
 
-        public bool IsEmpty => data == null || data.Length == 0;
-
         public MemoBin Clone() => new MemoBin(data);
 
         public static implicit operator MemoBin(byte[] data) => new MemoBin(data);

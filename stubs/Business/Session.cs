@@ -274,7 +274,24 @@ namespace Soneta.Business
             Session = session;
         }
 
-        public Session Session { get; }
+        public Session Session { get; protected set; }
+    }
+
+    /// <summary>A module of the stand-in: one instance a session.</summary>
+    public abstract class PlainModule<T> : Module where T : PlainModule<T>
+    {
+        private static readonly ModuleInfo info = new ModuleInfo(session =>
+        {
+            var module = (T)Activator.CreateInstance(typeof(T), true);
+            module.Session = session;
+            return module;
+        });
+
+        protected PlainModule() : base(null)
+        {
+        }
+
+        public static T GetInstance(ISessionable session) => (T)session.Session.Modules[info];
     }
 
     public class GlobalRow

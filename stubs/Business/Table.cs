@@ -150,13 +150,6 @@ namespace Soneta.Business
 
         protected abstract void PrepareNames(StringBuilder names, string divider);
 
-        public string[] GetNames()
-        {
-            var names = new StringBuilder();
-            PrepareNames(names, "|");
-            return names.ToString().Split('|', StringSplitOptions.RemoveEmptyEntries);
-        }
-
         public IQueryable<T> AsQuery<T>() where T : Row => Rows.OfType<T>().AsQueryable();
 
         protected Row this[int id] => Find(id);
@@ -294,8 +287,6 @@ namespace Soneta.Business
 
         internal IEnumerable<Row> Rows => Key.Select(Prefix).Where(r => Condition == null || Condition.IsAccepted(r));
 
-        public int Count => Rows.Count();
-
         public View CreateView() => new View(Rows);
 
         public IEnumerator GetEnumerator() => Rows.GetEnumerator();
@@ -330,8 +321,6 @@ namespace Soneta.Business
         {
             this.rows = rows.ToArray();
         }
-
-        public int Count => rows.Length;
 
         public IEnumerator GetEnumerator() => rows.GetEnumerator();
     }

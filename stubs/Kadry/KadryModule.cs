@@ -3,16 +3,8 @@ using Soneta.Business;
 
 namespace Soneta.Kadry
 {
-    public class KadryModule : Module
+    public class KadryModule : PlainModule<KadryModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new KadryModule(s));
-
-        private KadryModule(Session session) : base(session)
-        {
-        }
-
-        public static KadryModule GetInstance(ISessionable session) => (KadryModule)session.Session.Modules[info];
-
         public Pracownicy Pracownicy => PlainTables.Table<Pracownicy>(this, typeof(Pracownik));
 
         public PracHistorie PracHistorie => PlainTables.Table<PracHistorie>(this, typeof(PracHistoria));

@@ -7,16 +7,8 @@ using Soneta.Types;
 
 namespace Soneta.Kalend
 {
-    public class KalendModule : Module
+    public class KalendModule : PlainModule<KalendModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new KalendModule(s));
-
-        private KalendModule(Session session) : base(session)
-        {
-        }
-
-        public static KalendModule GetInstance(ISessionable session) => (KalendModule)session.Session.Modules[info];
-
         public Kalendarze Kalendarze => PlainTables.Table<Kalendarze>(this, typeof(Kalendarz));
         public DniKalendarza DniKalendarza => PlainTables.Table<DniKalendarza>(this, typeof(DzienKalendarza));
         public DefinicjeDni DefinicjeDni => PlainTables.Table<DefinicjeDni>(this, typeof(DefinicjaDnia));

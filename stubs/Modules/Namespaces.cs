@@ -4,85 +4,43 @@ using Soneta.Business;
 
 namespace Soneta.Workflow
 {
-    public class WorkflowModule : Module
+    public class WorkflowModule : PlainModule<WorkflowModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new WorkflowModule(s));
-
-        private WorkflowModule(Session session) : base(session)
-        {
-        }
-
-        public static WorkflowModule GetInstance(ISessionable session) => (WorkflowModule)session.Session.Modules[info];
     }
 }
 
 namespace Soneta.Kasa
 {
-    public class KasaModule : Module
+    public class KasaModule : PlainModule<KasaModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new KasaModule(s));
-
-        private KasaModule(Session session) : base(session)
-        {
-        }
-
-        public static KasaModule GetInstance(ISessionable session) => (KasaModule)session.Session.Modules[info];
     }
 }
 
 namespace Soneta.Towary
 {
-    public class TowaryModule : Module
+    public class TowaryModule : PlainModule<TowaryModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new TowaryModule(s));
-
-        private TowaryModule(Session session) : base(session)
-        {
-        }
-
-        public static TowaryModule GetInstance(ISessionable session) => (TowaryModule)session.Session.Modules[info];
     }
 }
 
 namespace Soneta.Ksiega
 {
-    public class KsiegaModule : Module
+    public class KsiegaModule : PlainModule<KsiegaModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new KsiegaModule(s));
-
-        private KsiegaModule(Session session) : base(session)
-        {
-        }
-
-        public static KsiegaModule GetInstance(ISessionable session) => (KsiegaModule)session.Session.Modules[info];
     }
 }
 
 namespace Soneta.CRM
 {
-    public class CRMModule : Module
+    public class CRMModule : PlainModule<CRMModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new CRMModule(s));
-
-        private CRMModule(Session session) : base(session)
-        {
-        }
-
-        public static CRMModule GetInstance(ISessionable session) => (CRMModule)session.Session.Modules[info];
     }
 }
 
 namespace Soneta.Core
 {
-    public class CoreModule : Module
+    public class CoreModule : PlainModule<CoreModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new CoreModule(s));
-
-        private CoreModule(Session session) : base(session)
-        {
-        }
-
-        public static CoreModule GetInstance(ISessionable session) => (CoreModule)session.Session.Modules[info];
     }
 }
 

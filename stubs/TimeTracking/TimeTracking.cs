@@ -55,16 +55,8 @@ namespace dorbenor.timetracking.Enums
 
 namespace dorbenor.timetracking.Model
 {
-    public class TimeTrackingModule : Module
+    public class TimeTrackingModule : PlainModule<TimeTrackingModule>
     {
-        private static readonly ModuleInfo info = new ModuleInfo(s => new TimeTrackingModule(s));
-
-        private TimeTrackingModule(Session session) : base(session)
-        {
-        }
-
-        public static TimeTrackingModule GetInstance(ISessionable session) => (TimeTrackingModule)session.Session.Modules[info];
-
         public DayStartHourTable DaysStartHour => PlainTables.Table<DayStartHourTable>(this, typeof(DayStartHour));
 
         public class DayStartHourTable : PlainTable<DayStartHour>
