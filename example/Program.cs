@@ -1,7 +1,6 @@
 // The host's part: opens a stand-in database, loads data from XML and runs the add-on's workers,
 // actions, configuration page and scheduled task as enova365 would. Commands are read one a line.
 using DorbeNor.Enova.Export.VALTARO;
-using DorbeNor.Enova.Export.VALTARO.Config;
 using Soneta.Business;
 using Soneta.Business.Db;
 using Soneta.Business.UI;
@@ -35,7 +34,8 @@ namespace Example
     {
         private readonly Login login = new Login();
         private readonly Session session;
-        private ExporterConfig page;
+        private ICommittable page;
+        private Context pageContext;
 
         public Host(string outputFolder)
         {
@@ -204,8 +204,8 @@ namespace Example
         {
             if (page == null)
             {
-                var context = new Context(session);
-                page = new ExporterConfig(context) { Session = session, Context = context };
+                pageContext = new Context(session);
+                page = (ICommittable)CreateWorker(Registered(typeof(ExporterEnovaConfig)).Single(), pageContext, null);
             }
             switch (w[0])
             {
@@ -219,9 +219,9 @@ namespace Example
                     var owner = path.SkipLast(1).Aggregate((object)page, (o, name) => o.GetType().GetProperty(name).GetValue(o));
                     return Show(owner.GetType().GetMethod(path.Last()).Invoke(owner, null));
                 case "commit":
-                    ((ICommittable)page).OnCommitting(page.Context);
+                    page.OnCommitting(pageContext);
                     session.Save();
-                    ((ICommittable)page).OnCommitted(page.Context);
+                    page.OnCommitted(pageContext);
                     page = null;
                     return "committed";
                 default:
