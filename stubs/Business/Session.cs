@@ -72,7 +72,7 @@ namespace Soneta.Business
             }
             foreach (var verifier in Verifiers.ToArray())
             {
-                if (verifier.Row is Row r && r.State == RowState.Deleted)
+                if (verifier.Row is Row r && (r.State == RowState.Deleted || r.State == RowState.Detached))
                 {
                     Verifiers.Remove(verifier);
                 }
