@@ -50,6 +50,21 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         }
 
         [Fact]
+        public void AllEmployeesExportAfterTerminatedExportSendsWhatTheTerminatedOneDidNot()
+        {
+            host.Export(ExporterTypeOption.AbsencesTerminated);
+
+            Assert.Equal(new[]
+            {
+                "H,SSB,00000,00",
+                "P001,P001PL027,AB,2024-01-08,2024-01-12,1001,01,,,5.00,DAYS,,,,No",
+                "P001,P001PL027,AB,2024-01-22,2024-01-24,1102,02,,,24.00,HOURS,,,,No",
+                "P003,P003PL027,AB,2024-01-29,2024-02-02,1101,01,,,40.00,HOURS,,,,No",
+                "T,3"
+            }, host.Export(ExporterTypeOption.Absences));
+        }
+
+        [Fact]
         public void SnapshotGivesItsFileBackAndItsDifferences()
         {
             var lines = host.Export(ExporterTypeOption.Absences);

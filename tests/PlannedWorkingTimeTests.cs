@@ -34,6 +34,20 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         }
 
         [Fact]
+        public void AllEmployeesExportAfterTerminatedExportSendsWhatTheTerminatedOneDidNot()
+        {
+            host.Export(ExporterTypeOption.PlannedWorkingTimeTerminated);
+
+            Assert.Equal(new[]
+            {
+                "H,SSB,00000,00",
+                "P001,P001PL027,ST,2024-01-13,2024-01-13,PLPR,01,,6.0,HOURS,,,,,No",
+                "P001,P001PL027,ST,2024-01-19,2024-01-19,PLWL,01,,,,,,,,No",
+                "T,2"
+            }, host.Export(ExporterTypeOption.PlannedWorkingTime));
+        }
+
+        [Fact]
         public void TerminatedPlannedWorkingTimeExportSendsOnlyLeavingEmployeesWithinTheirEmployment()
         {
             Assert.Equal(new[]

@@ -62,9 +62,9 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
             var snaps = exportModule.Snapshots.GetPrevRange(snapshot, view).ToArray();
             Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem> dictionaryNew = new Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem>();
 
-            for (var i = 1; i < snaps.Length; i++)
+            for (var i = snaps.FirstOrDefault()?.ExporterType == view ? 1 : 0; i < snaps.Length; i++)
             {
-                foreach (var item in InternalCompare(snaps[i - 1], snaps[i], view))
+                foreach (var item in InternalCompare(i > 0 ? snaps[i - 1] : null, snaps[i], view))
                 {
                     var itemKey = item.Item1;
                     var itemValue = item.Item2;

@@ -65,9 +65,9 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
         {
             var snapshotarray =ExportVALTAROModule.GetInstance(snapshot).Snapshots.GetPrevRange(snapshot, view).ToArray();
             var result = new Dictionary<(string, FromTo, string, string), IAbsenceItem>();
-            for (int i = 1; i < snapshotarray.Length; i++)
+            for (int i = snapshotarray.FirstOrDefault()?.ExporterType == view ? 1 : 0; i < snapshotarray.Length; i++)
             {
-                foreach (var diff in InternalCompare(snapshotarray[i - 1], snapshotarray[i], view))
+                foreach (var diff in InternalCompare(i > 0 ? snapshotarray[i - 1] : null, snapshotarray[i], view))
                 {
                     result[diff.Item1] = diff.Item2;
                 }
