@@ -17,9 +17,13 @@ namespace DorbeNor.Enova.Export.VALTARO
             var items = ExportVALTAROModule.GetInstance(tc).SimSchItems.WgLocked[false]
                 .Where(x => ((DateTime)x.InvokeDate).AddMinutes(x.InvokeTime.TotalMinutes) <= tc.Time)
                 .OrderBy(x => x.InvokeDate).ThenBy(x => x.InvokeTime).ToArray();
+            var ranInSecond = 0L;
             foreach (SimpleScheduleItem item in items)
             {
+                while (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond <= ranInSecond) // file names carry the time to the second
+                    System.Threading.Thread.Sleep(10);
                 RunItem(runner, item);
+                ranInSecond = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
                 using (var t = tc.Session.Logout(true))
                 {
                     item.Locked = true;
