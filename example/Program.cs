@@ -103,7 +103,7 @@ namespace Example
                 case "schedule":
                     var definition = new ExporterEnovaConfig(session).ScheduleTaskDefinition
                         ?? throw new Exception("Nie wybrano definicji zadania w konfiguracji.");
-                    definition.Run(new TaskCalculator(session, definition, DateTime.Parse(string.Join(" ", w.Skip(1)))));
+                    definition.Run(new TaskCalculator(session, DateTime.Parse(string.Join(" ", w.Skip(1)))));
                     return "task " + definition.Name + " run";
                 default:
                     throw new Exception("Unknown command " + w[0]);

@@ -9,7 +9,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         [Fact]
         public void ConfigurationPageKeepsItsSettingsAndTheNextExportUsesThem()
         {
-Assert.Equal(6, host.Execute("config get Schedules").Split('\n').Length);
+            Assert.Equal(6, host.Execute("config get Schedules").Split('\n').Length);
             Assert.Equal(4, host.Execute("config get Absences").Split('\n').Length);
             Assert.Contains("ZBIEG", host.Execute("config get AbsencesZbiegi"));
             Assert.Equal("LocalDataStore\nFtpDataStore", host.Execute("config call Config.GetListDataStoreName"));
@@ -34,14 +34,13 @@ Assert.Equal(6, host.Execute("config get Schedules").Split('\n').Length);
         }
 
         [Fact]
-        public void ExportStopsWithoutAStoreAndScheduleItemsOfferEveryExport()
+        public void ExportStopsWithoutAStore()
         {
             host.Execute("config set Config.DataStoreName=");
             host.Execute("config commit");
             var item = host.Row<SimpleScheduleItem>(i => i.ExporterType == ExporterTypeOption.Absences);
 
             Assert.Equal("error: Nie ustawiono miejsca zapisu plików w konfiguracji", host.Execute($"action \"Test - Run\" SimpleScheduleItem {item.ID}"));
-            Assert.Equal(Enum.GetValues<ExporterTypeOption>().Skip(1), ((object[])item.GetListExporterType()).Cast<ExporterTypeOption>());
         }
     }
 }

@@ -32,7 +32,7 @@ namespace DorbeNor.Utils.Enova
             {
                 return defaultValue;
             }
-            return value is string text && typeof(T) != typeof(string) ? (T)ValueParser.Parse(text, typeof(T)) : (T)value;
+            return (T)value;
         }
 
         protected void SetValue<T>(T value, [CallerMemberName] string name = null)

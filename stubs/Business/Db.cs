@@ -45,15 +45,13 @@ namespace Soneta.Business.Db
 
     public class TaskCalculator : ISessionable
     {
-        public TaskCalculator(Session session, TaskDefinition definition, DateTime time)
+        public TaskCalculator(Session session, DateTime time)
         {
             Session = session;
-            Definition = definition;
             Time = time;
         }
 
         public Session Session { get; }
-        public TaskDefinition Definition { get; }
         /// <summary>The moment the scheduler runs the task.</summary>
         public DateTime Time { get; }
     }

@@ -13,8 +13,6 @@ namespace Soneta.Business
 
         public static readonly MemoText Empty = default;
 
-        public bool IsEmpty => string.IsNullOrEmpty(text);
-
         public override string ToString() => text ?? string.Empty;
 
         public bool Equals(MemoText other) => ToString() == other.ToString();

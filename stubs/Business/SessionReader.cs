@@ -1,6 +1,7 @@
 // Stand-in of enova365 (Soneta.Business) for running the add-on outside the host: XML import of rows and configuration.
 // Element name = row class name, attributes = property values, child elements = the parent's owned rows,
-// <Feature Name="" Value="" From=""/> = a feature of the parent row, <Config Name="a/b/c" Value=""/> = a configuration value.
+// <Feature Name="" Value="" From=""/> = a feature of the parent row, <Config Name="a/b/c" Value="" Type=""/> = a configuration value
+// (text, or of the type named by Type, e.g. MemoText).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +35,9 @@ namespace Soneta.Business
             var name = element.Name.LocalName;
             if (name == "Config")
             {
-                session.Database.Config[(string)element.Attribute("Name")] = (string)element.Attribute("Value");
+                var valueType = (string)element.Attribute("Type");
+                session.Database.Config[(string)element.Attribute("Name")] = valueType == null ? (string)element.Attribute("Value")
+                    : Convert((string)element.Attribute("Value"), AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == valueType));
                 return;
             }
             if (name == "Feature")

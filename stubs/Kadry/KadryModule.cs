@@ -6,8 +6,6 @@ namespace Soneta.Kadry
     public class KadryModule : PlainModule<KadryModule>
     {
         public Pracownicy Pracownicy => PlainTables.Table<Pracownicy>(this, typeof(Pracownik));
-
-        public PracHistorie PracHistorie => PlainTables.Table<PracHistorie>(this, typeof(PracHistoria));
     }
 
     public static class KadryExtensions

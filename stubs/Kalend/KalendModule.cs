@@ -9,15 +9,10 @@ namespace Soneta.Kalend
 {
     public class KalendModule : PlainModule<KalendModule>
     {
-        public Kalendarze Kalendarze => PlainTables.Table<Kalendarze>(this, typeof(Kalendarz));
         public DniKalendarza DniKalendarza => PlainTables.Table<DniKalendarza>(this, typeof(DzienKalendarza));
         public DefinicjeDni DefinicjeDni => PlainTables.Table<DefinicjeDni>(this, typeof(DefinicjaDnia));
         public DefinicjeStref DefinicjeStref => PlainTables.Table<DefinicjeStref>(this, typeof(DefinicjaStrefy));
-        public DefinicjeNieobecnosci DefinicjeNieobecnosci => PlainTables.Table<DefinicjeNieobecnosci>(this, typeof(DefinicjaNieobecnosci));
         public Nieobecnosci Nieobecnosci => PlainTables.Table<Nieobecnosci>(this, typeof(Nieobecnosc));
-        public ZbiegiPracyIRodzicielstwa ZbiegiPracyIRodzicielstwa => PlainTables.Table<ZbiegiPracyIRodzicielstwa>(this, typeof(ZbiegPracyIRodzicielstwa));
-        public LimityNieobecnosci LimityNieobecnosci => PlainTables.Table<LimityNieobecnosci>(this, typeof(LimitNieobecnosci));
-        public DniPlanu DniPlanu => PlainTables.Table<DniPlanu>(this, typeof(DzienPlanu));
         public DniPracy DniPracy => PlainTables.Table<DniPracy>(this, typeof(DzienPracy));
         public StrefyPracy StrefyPracy => PlainTables.Table<StrefyPracy>(this, typeof(StrefaPracy));
     }

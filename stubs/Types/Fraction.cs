@@ -24,7 +24,6 @@ namespace Soneta.Types
         public static readonly Fraction Zero = default;
         public static readonly Fraction One = new Fraction(1, 1);
 
-        public int Num => num;
         public int Denom => denom == 0 ? 1 : denom;
         public double Value => (double)num / Denom;
 

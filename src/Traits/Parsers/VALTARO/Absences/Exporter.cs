@@ -9,6 +9,7 @@ using Soneta.Kasa;
 using Soneta.Types;
 using Soneta.Ksiega;
 using DorbeNor.Utils.Core.Parsers.Csv;
+using Renci.SshNet.Common;
 using System.IO;
 using Soneta.Reports;
 using static DorbeNor.Enova.Export.VALTARO.Absences.AbsencesCalculator;
