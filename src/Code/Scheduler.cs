@@ -21,7 +21,7 @@ namespace DorbeNor.Enova.Export.VALTARO
             foreach (SimpleScheduleItem item in items)
             {
                 while (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond <= ranInSecond) // file names carry the time to the second
-                    System.Threading.Thread.Sleep(10);
+                    Thread.Sleep(10);
                 RunItem(runner, item);
                 ranInSecond = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
                 using (var t = tc.Session.Logout(true))
