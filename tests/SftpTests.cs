@@ -10,7 +10,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         {
             var sftp = File.ReadAllLines("/tmp/valtaro-sftp/sftp.env").Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
             var host = new TestHost();
-            host.Execute($"config set Config.DataStoreName=FtpDataStore FtpDataStoreSettings.Host={sftp["SFTP_HOST"]} FtpDataStoreSettings.User={sftp["SFTP_USER"]} "
+            host.Execute($"config set Config.DataStoreName=FtpDataStore FtpDataStoreSettings.Host={sftp["SFTP_HOST"]} FtpDataStoreSettings.HostKeyFingerprint={sftp["SFTP_HOST_KEY"]} FtpDataStoreSettings.User={sftp["SFTP_USER"]} "
                 + $"FtpDataStoreSettings.DecryptedPassword={sftp["SFTP_PASSWORD"]} FtpDataStoreSettings.PrivateKeyPath={sftp["SFTP_KEY"]} "
                 + $"FtpDataStoreSettings.PrivateKeyDecryptedPassword={sftp["SFTP_KEY_PASSWORD"]} FtpDataStoreSettings.Directory={sftp["SFTP_DIR"]}");
 
@@ -28,6 +28,18 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
 
             var store = Assert.IsType<FtpDataStore>(new ExporterEnovaConfig(host.Session).GetDataStoreForExe());
             Assert.Equal((sftp["SFTP_HOST"], sftp["SFTP_USER"], sftp["SFTP_PASSWORD"], sftp["SFTP_DIR"]), (store.Host, store.User, store.Password, store.Directory));
+        }
+
+        [Fact]
+        public void SftpStoreTrustsOnlyTheConfiguredHostKeyAndLogsInWithoutAPrivateKey()
+        {
+            var sftp = File.ReadAllLines("/tmp/valtaro-sftp/sftp.env").Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
+            var host = new TestHost();
+            host.Execute($"config set FtpDataStoreSettings.Host={sftp["SFTP_HOST"]} FtpDataStoreSettings.User={sftp["SFTP_USER"]} FtpDataStoreSettings.DecryptedPassword={sftp["SFTP_PASSWORD"]}");
+
+            Assert.Equal("error: Host key could not be verified.", host.Execute("config call TestFTP"));
+            host.Execute($"config set FtpDataStoreSettings.HostKeyFingerprint={sftp["SFTP_HOST_KEY"]}");
+            Assert.StartsWith("Current server working directory items: /", host.Execute("config call TestFTP"));
         }
     }
 }

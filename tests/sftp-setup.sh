@@ -10,7 +10,8 @@
 #    127.0.0.1:22 with password + public-key auth and internal-sftp, unless
 #    something already answers SSH on 127.0.0.1:22 (then that one is left as is)
 #  - writes the settings to /tmp/valtaro-sftp/sftp.env:
-#      SFTP_HOST, SFTP_USER, SFTP_PASSWORD, SFTP_KEY, SFTP_KEY_PASSWORD, SFTP_DIR
+#      SFTP_HOST, SFTP_HOST_KEY (the ED25519 host key's SHA256 fingerprint),
+#      SFTP_USER, SFTP_PASSWORD, SFTP_KEY, SFTP_KEY_PASSWORD, SFTP_DIR
 # Prints nothing on success; on failure prints what failed and exits non-zero.
 
 set -euo pipefail
@@ -179,9 +180,12 @@ fi
 rm -f "$SSHD_CONFIG.new"
 
 # --- 6. settings ------------------------------------------------------------------
+SFTP_HOST_KEY="$(ssh-keyscan -t ed25519 127.0.0.1 2>/dev/null | ssh-keygen -lf - | cut -d' ' -f2)"
+[ -n "$SFTP_HOST_KEY" ] || die "cannot read the ED25519 host key of 127.0.0.1:22"
 TMP_ENV="$(mktemp "$STATE_DIR/sftp.env.XXXXXX")"
 cat >"$TMP_ENV" <<EOF
 SFTP_HOST=127.0.0.1
+SFTP_HOST_KEY=$SFTP_HOST_KEY
 SFTP_USER=$SFTP_USER
 SFTP_PASSWORD=$SFTP_PASSWORD
 SFTP_KEY=$KEY_FILE

@@ -96,6 +96,7 @@ namespace DorbeNor.Enova.Export.VALTARO
             return new FtpDataStore
             {
                 Host = settings.Host,
+                HostKeyFingerprint = settings.HostKeyFingerprint,
                 User = settings.User,
                 Password = settings.DecryptedPassword,
                 Directory = settings.Directory,
@@ -136,6 +137,7 @@ namespace DorbeNor.Enova.Export.VALTARO
                 set => PrivateKeyPassword = !string.IsNullOrWhiteSpace(value) ? Crypto.Encrypt(value, "<crypto-key-placeholder>") : string.Empty;
             }
             public string Host { get; set; } = string.Empty;
+            public string HostKeyFingerprint { get; set; } = string.Empty;
             public string User { get; set; } = string.Empty;
             public string PrivateKeyPath { get; set; } = string.Empty;
             public string PrivateKeyPassword { get; set; } = string.Empty;

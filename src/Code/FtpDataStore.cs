@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using DorbeNor.Utils.ExtensionMethods;
 using Renci.SshNet;
 
 namespace DorbeNor.Enova.Export.VALTARO
@@ -10,6 +11,8 @@ namespace DorbeNor.Enova.Export.VALTARO
         public string PrivateKeyPath { get; set; }
         public string PrivateKeyPassword { get; set; }
         public string Host { get; set; }
+        /// <summary>The server's host key as ssh-keygen -l shows it (SHA256:...); no other server is trusted</summary>
+        public string HostKeyFingerprint { get; set; }
 
         public string User { get; set; }
 
@@ -20,10 +23,11 @@ namespace DorbeNor.Enova.Export.VALTARO
         public override void Store(string name, byte[] data)
         {
             var passwordAuthMethod = new PasswordAuthenticationMethod(User, Password);
-            var keyAuthMethod = new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
+            var keyAuthMethod = string.IsNullOrEmpty(PrivateKeyPath) ? null : new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
 
-            using (var sftp = new SftpClient(new ConnectionInfo(Host, 22, User, passwordAuthMethod, keyAuthMethod)))
+            using (var sftp = new SftpClient(new ConnectionInfo(Host, 22, User, new AuthenticationMethod[] { passwordAuthMethod, keyAuthMethod }.OfType<AuthenticationMethod>().ToArray())))
             {
+                sftp.HostKeyReceived += (sender, e) => e.CanTrust = e.FingerPrintSHA256 == HostKeyFingerprint.TrimPrefix("SHA256:");
                 sftp.Connect();
                 using (var stream = new MemoryStream(data))
                 {
@@ -36,10 +40,11 @@ namespace DorbeNor.Enova.Export.VALTARO
         public string Test()
         {
             var passwordAuthMethod = new PasswordAuthenticationMethod(User, Password);
-            var keyAuthMethod = new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
+            var keyAuthMethod = string.IsNullOrEmpty(PrivateKeyPath) ? null : new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
 
-            using (var ftpClient = new SftpClient(new ConnectionInfo(Host, 22, User, passwordAuthMethod, keyAuthMethod)))
+            using (var ftpClient = new SftpClient(new ConnectionInfo(Host, 22, User, new AuthenticationMethod[] { passwordAuthMethod, keyAuthMethod }.OfType<AuthenticationMethod>().ToArray())))
             {
+                ftpClient.HostKeyReceived += (sender, e) => e.CanTrust = e.FingerPrintSHA256 == HostKeyFingerprint.TrimPrefix("SHA256:");
                 ftpClient.Connect();
                 string firstNExists = ftpClient.ListDirectory("/").Take(10).Aggregate(string.Empty,
                     (s, file) =>
