@@ -83,12 +83,22 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         [Fact]
         public void NightHoursArePaidByDayForOvertimeAndByMonthForAllWork()
         {
-            // 10th: overtime 20:00-24:00, half of it at night; 11th: work 16:00-24:00 with a private exit 21:00-23:00
+            // 10th: overtime 20:00-24:00, half of it at night; 11th: work 16:00-24:00 with a private exit 21:00-23:00;
+            // Saturday 13th: 12:00 of work, of the 4:00 over eight (20:00-24:00) only 22:00-24:00 are at night
             var items = Calculate(Employee("T02", "Podstawowy",
-                Day("2024-01-10", "PN 8:00 8:00", "NP 20:00 4:00") +
+                Day("2024-01-10", "PN 8:00 8:00", "NP 20:00 4:00") + Day("2024-01-13", "NP 8:00 6:00", "NP 18:00 6:00") +
                 Day("2024-01-11", "PN 16:00 8:00", "WP 21:00 2:00 <Feature Name='OdGodziny' Value='21:00' />")), January, "1702", "1707", "1728");
 
-            Assert.Equal(new[] { "1707 2024-01-01..2024-01-31 3.00", "1728 2024-01-10 2.00", "1702 2024-01-10 2.00" }, items);
+            Assert.Equal(new[] { "1707 2024-01-01..2024-01-31 5.00", "1728 2024-01-10 2.00", "1702 2024-01-10 2.00", "1728 2024-01-13 2.00", "1702 2024-01-13 2.00" }, items);
+        }
+
+        [Fact]
+        public void OvertimeBeforeWorkOnTheDayAfterAHolidayGoesToTheMonthEndFromSixUntilWorkStarts()
+        {
+            // 2nd, after the holiday: overtime 5:00-9:00 while work starts at 8:00, so 6:00-8:00 adds to the Saturday holiday's 8:00
+            var items = Calculate(Employee("T02", "Podstawowy", Day("2024-01-02", "NP 5:00 4:00", "PN 8:00 8:00")), January, "1723");
+
+            Assert.Equal(new[] { "1723 2024-01-31 10.00" }, items);
         }
 
         [Fact]

@@ -183,9 +183,9 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                             var sub = nightHourStartTime - strefa.OdGodziny;
                             nUzyte = new FromTime(nightHourStartTime, strefa.Czas - sub);
                         }
-                        if (strefa.OkresPracy().To > nUzyte.To)
+                        if (nUzyte.To > okresNoc.To)
                         {
-                            var dd = nUzyte.To - strefa.OkresPracy().To;
+                            var dd = nUzyte.To - okresNoc.To;
 
                             nUzyte = new FromTime(nUzyte.From, nUzyte.Time - dd);
                         }
