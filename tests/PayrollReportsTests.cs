@@ -30,12 +30,30 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         }
 
         [Fact]
-        public void OvertimeReportStopsWithoutWorkingTimeExportsInThePeriod()
+        public void OvertimeReportStopsWithoutWorkingTimeExportsOrOvertimeInThePeriod()
         {
             host.Export(ExporterTypeOption.WorkingTime);
 
             Assert.Equal("error: Brak danych z NGA w zadanym okresie / There are no NGA data in given period.",
                 host.Execute("action \"Nadgodziny - raport dla payroll\" Pracownik Period=2024-01-01..2024-01-31"));
+
+            // the latest export of today is February's, with no overtime at all
+            host.Load("<SimpleScheduleItem ExporterType='WorkingTime' InvokeDate='2024-03-01' InvokeTime='6:50' Period='2024-02-01..2024-02-29' />");
+            Assert.Equal("ok", host.Execute($"action \"Test - Run\" SimpleScheduleItem {host.Row<SimpleScheduleItem>(i => i.Period.From.Month == 2).ID}"));
+            Assert.Equal("error: Brak danych z NGA w zadanym okresie / There are no NGA data in given period.",
+                host.Execute("action \"Nadgodziny - raport dla payroll\" Pracownik"));
+        }
+
+        [Fact]
+        public void OvertimeReportDifferenceTakesBackWhatIsGoneSinceTheSnapshotBeforeThePeriod()
+        {
+            host.Export(ExporterTypeOption.WorkingTime);
+            var before = host.LastSnapshot;
+            host.Execute("delete DzienPracy " + host.Row<Soneta.Kalend.DzienPracy>(d => d.Pracownik.Kod == "P004" && d.Data == new Soneta.Types.Date(2024, 1, 10)).ID);
+            host.Export(ExporterTypeOption.WorkingTime);
+
+            Assert.Equal(new[] { "1707 2024-01-01..2024-01-31 -2", "1728 2024-01-10 -2", "1702 2024-01-10 -2" },
+                host.LastSnapshot.CompareWithAny(before).Select(i => $"{i.Code} {(i.Period.Days == 1 ? i.Period.From : i.Period)} {i.Units}"));
         }
 
         [Fact]

@@ -317,8 +317,8 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
         private (YearMonth, YearMonth) FindMinMaxMonth(Snapshot snapshot, string[] kody)
         {
             var workerSnapshotItems = ExportVALTAROModule.SnapshotItems.WgSnapshot[snapshot][new FieldCondition.In("Code", kody)];
-            var start = workerSnapshotItems.Min(x => x.Period.From);
-            var end = workerSnapshotItems.Max(x => x.Period.To);
+            var start = workerSnapshotItems.Select(x => x.Period.From).DefaultIfEmpty(snapshot.Period.From).Min();
+            var end = workerSnapshotItems.Select(x => x.Period.To).DefaultIfEmpty(snapshot.Period.To).Max();
 
             var startMonth = new YearMonth(start);
             var endMonth = new YearMonth(end);

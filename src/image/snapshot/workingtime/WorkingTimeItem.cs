@@ -94,7 +94,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
             foreach (var x in rest)
             {
-                yield return new WorkingTimeCalculator.Result(x.Value.Pracownik, x.Value.Code, x.Value.Period, Time.Zero);
+                yield return new WorkingTimeCalculator.Result(x.Value.Pracownik, x.Value.Code, x.Value.Period, -x.Value.Units);
             }
         }
     }
