@@ -16,7 +16,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
             {
                 "H,SSB,00000,00",
                 "P003,P003PL027,AB,2024-01-29,2024-02-02,1101,01,,,40.00,HOURS,,,,No",
-                "P002,P002PL027,AB,2024-01-02,2024-01-05,1200,01,,,4.00,HOURS,,,,No",
+                "P002,P002PL027,AB,2024-01-02,2024-01-05,1200,01,,,16.00,HOURS,,,,No",
                 "P002,P002PL027,AB,2024-01-15,2024-01-16,1003,01,,,2.00,DAYS,,,,No",
                 "P001,P001PL027,AB,2024-01-22,2024-01-24,1102,02,,,24.00,HOURS,,,,No",
                 "P001,P001PL027,AB,2024-01-08,2024-01-12,1001,01,,,5.00,DAYS,,,,No",
@@ -43,7 +43,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
             Assert.Equal(new[]
             {
                 "H,SSB,00000,00",
-                "P002,P002PL027,AB,2024-01-02,2024-01-05,1200,01,,,4.00,HOURS,,,,No",
+                "P002,P002PL027,AB,2024-01-02,2024-01-05,1200,01,,,16.00,HOURS,,,,No",
                 "P002,P002PL027,AB,2024-01-15,2024-01-16,1003,01,,,2.00,DAYS,,,,No",
                 "T,2"
             }, host.Export(ExporterTypeOption.AbsencesTerminated));

@@ -62,7 +62,7 @@ public static class AbsencesCalculator
                             continue;
                     }
                 }
-                double unitsval = mapping.DaysHours == DaysHoursOption.Hours ? 8 * (double)nieobecnosc.WymiarEtatu : nieobecnosc.Okres.Days;
+                double unitsval = mapping.DaysHours == DaysHoursOption.Hours ? 8 * (double)nieobecnosc.WymiarEtatu * nieobecnosc.Okres.Days : nieobecnosc.Okres.Days;
 
                 var item = new Result(pracownik.Kod, mapping.Code, mapping.ReasonCode, nieobecnosc.Okres, unitsval, mapping.DaysHours, mapping.Condition);
                 var exists = results.Where(x => x.Pracownik == item.Pracownik && x.Code == item.Code && x.ReasonCode == item.ReasonCode && x.Period == item.Period && x.UnitType == item.UnitType).Cast<Result>().FirstOrDefault();
