@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading;
 using DorbeNor.Enova.Export.VALTARO.Absences;
 using DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime;
 using DorbeNor.Enova.Export.VALTARO.VacationBalances;
