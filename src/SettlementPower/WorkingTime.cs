@@ -267,14 +267,12 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                                 if (FromTime.OkresPracy(item).IsIntersection(okNoc))
                                                 {
                                                     var safeCzas = new FromTime(item.OdGodziny + item.Czas - (safeResult - new Time(8, 00)), safeResult - new Time(8, 00)).Intersection(okNoc).Time;
-                                                    var safeRes = new Time(8, 00) + safeCzas;
-                                                    result = result + (safeRes - new Time(8, 00));
+                                                    result = result + safeCzas;
                                                 }
                                                 else if(FromTime.OkresPracy(item).IsIntersection(okNoc2))
                                                 {
                                                     var safeCzas = new FromTime(item.OdGodziny + item.Czas - (safeResult - new Time(8, 00)), safeResult - new Time(8, 00)).Intersection(okNoc2).Time;
-                                                    var safeRes = new Time(8, 00) + safeCzas;
-                                                    result = result + (safeRes - new Time(8, 00));
+                                                    result = result + safeCzas;
                                                 }
                                             }
 
