@@ -63,16 +63,16 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
         }
         internal static IEnumerable<IAbsenceItem> Compare(Snapshot snapshot, ExporterTypeOption view)
         {
-            var snapshotarray =ExportVALTAROModule.GetInstance(snapshot).Snapshots.GetPrevRange(snapshot, view).ToArray();
+            var snapshots = ExportVALTAROModule.GetInstance(snapshot).Snapshots.GetPrevRange(snapshot, view).ToArray();
             var result = new Dictionary<(string, FromTo, string, string), IAbsenceItem>();
-            for (int i = snapshotarray.FirstOrDefault()?.ExporterType == view ? 1 : 0; i < snapshotarray.Length; i++)
+            for (int i = snapshots.FirstOrDefault()?.ExporterType == view ? 1 : 0; i < snapshots.Length; i++)
             {
-                foreach (var diff in InternalCompare(i > 0 ? snapshotarray[i - 1] : null, snapshotarray[i], view))
+                foreach (var diff in InternalCompare(i > 0 ? snapshots[i - 1] : null, snapshots[i], view))
                 {
                     result[diff.Item1] = diff.Item2;
                 }
             }
-            foreach (var diff in InternalCompare(snapshotarray.LastOrDefault(), snapshot, view))
+            foreach (var diff in InternalCompare(snapshots.LastOrDefault(), snapshot, view))
             {
                 result[diff.Item1] = diff.Item2;
             }

@@ -32,10 +32,10 @@ public static class AbsencesCalculator
                             continue;
                     }
                 }
-                double unitsval = mapping.DaysHours == DaysHoursOption.Hours ? nieobecnosc.Czas.TotalHours : nieobecnosc.Dni;
+                double units = mapping.DaysHours == DaysHoursOption.Hours ? nieobecnosc.Czas.TotalHours : nieobecnosc.Dni;
 
-                var item = new Result(pracownik.Kod, mapping.Code, mapping.ReasonCode, nieobecnosc.Okres, unitsval, mapping.DaysHours, mapping.Condition);
-                var exists = results.Where(x => x.Pracownik == item.Pracownik && x.Code == item.Code && x.ReasonCode == item.ReasonCode && x.Period == item.Period && x.UnitType == item.UnitType).Cast<Result>().FirstOrDefault();
+                var item = new Result(pracownik.Kod, mapping.Code, mapping.ReasonCode, nieobecnosc.Okres, units, mapping.DaysHours, mapping.Condition);
+                var exists = results.Where(x => x.Pracownik == item.Pracownik && x.Code == item.Code && x.ReasonCode == item.ReasonCode && x.Period == item.Period && x.UnitType == item.UnitType).FirstOrDefault();
                 if (exists is not null)
                 {
                     exists.Units += item.Units;
@@ -62,10 +62,10 @@ public static class AbsencesCalculator
                             continue;
                     }
                 }
-                double unitsval = mapping.DaysHours == DaysHoursOption.Hours ? 8 * (double)nieobecnosc.WymiarEtatu * nieobecnosc.Okres.Days : nieobecnosc.Okres.Days;
+                double units = mapping.DaysHours == DaysHoursOption.Hours ? 8 * (double)nieobecnosc.WymiarEtatu * nieobecnosc.Okres.Days : nieobecnosc.Okres.Days;
 
-                var item = new Result(pracownik.Kod, mapping.Code, mapping.ReasonCode, nieobecnosc.Okres, unitsval, mapping.DaysHours, mapping.Condition);
-                var exists = results.Where(x => x.Pracownik == item.Pracownik && x.Code == item.Code && x.ReasonCode == item.ReasonCode && x.Period == item.Period && x.UnitType == item.UnitType).Cast<Result>().FirstOrDefault();
+                var item = new Result(pracownik.Kod, mapping.Code, mapping.ReasonCode, nieobecnosc.Okres, units, mapping.DaysHours, mapping.Condition);
+                var exists = results.Where(x => x.Pracownik == item.Pracownik && x.Code == item.Code && x.ReasonCode == item.ReasonCode && x.Period == item.Period && x.UnitType == item.UnitType).FirstOrDefault();
                 if (exists is not null)
                 {
                     exists.Units += item.Units;

@@ -37,11 +37,9 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
             this.Snapshot.SetPeriod(period);
             this.Snapshot.AddRange(Collector.Collect(period));
 
-            foreach (IAbsenceItem item in this.Snapshot.CompareWithPrevious().Cast<IAbsenceItem>())
+            foreach (IAbsenceItem item in this.Snapshot.CompareWithPrevious())
             {
-                var record = ProcessRecord(item);
-
-                yield return record;
+                yield return ProcessRecord(item);
                 counter++;
             }
 
@@ -80,7 +78,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
 
         public override string PrepareFileName()
         {
-            return fileName ?? (fileName = String.Format($"SSB000001120{CurrentDateTime:yyyyMMddHHmmss}_delins.csv"));
+            return fileName ?? (fileName = $"SSB000001120{CurrentDateTime:yyyyMMddHHmmss}_delins.csv");
         }
 
 
@@ -98,26 +96,25 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
                 foreach (Pracownik pracownik in KadryModule.GetInstance(Session).Pracownicy.WgKodu)
                 {
                 
-                    foreach (FromTo x in pracownik.OkresZatrudnieniaEtatLubUmowa(absencesPeriod))
+                    foreach (FromTo okresZatrudnienia in pracownik.OkresZatrudnieniaEtatLubUmowa(absencesPeriod))
                     {
-                        var calculate = Calculate(pracownik, x);
-                        foreach (Result item in calculate)
+                        foreach (Result item in Calculate(pracownik, okresZatrudnienia))
                         {
                             if (item.Period.IsIntersected(period))
                             {
-                                item.AcceptedExporters = CalculateExporterFlag(pracownik,ExpectedSupport, period, x);
-                                snapshot.Add((IAbsenceItem)item);
+                                item.AcceptedExporters = CalculateExporterFlag(pracownik,ExpectedSupport, period, okresZatrudnienia);
+                                snapshot.Add(item);
                             }
                             else
                             {
-                                item.AcceptedExporters = CalculateExporterFlag(pracownik,ExpectedSupport, period,x);
-                                remainder.Add((IAbsenceItem)item);
+                                item.AcceptedExporters = CalculateExporterFlag(pracownik,ExpectedSupport, period,okresZatrudnienia);
+                                remainder.Add(item);
                             }
                         }
                     }
                 }
 
-                var previous = ExportVALTAROModule.GetInstance(Session).Snapshots.GetPrevRange("IAbsenceItem", period, DateTime.Now)
+                var previous = ExportVALTAROModule.GetInstance(Session).Snapshots.GetPrevRange(nameof(IAbsenceItem), period, DateTime.Now)
                     .SelectMany(s => s.Items)
                     .GroupBy(g => (g.Pracownik, g.Period, g.Code,g.ReasonCode));
 
@@ -129,10 +126,10 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
                         var last = g.OrderBy(x => x.Snapshot.DateTime).Last();
                         if (last.AcceptedExporters.HasFlag(ExpectedSupport) || ExpectedSupport == ExporterTypeOption.AbsencesTerminated)
                         {
-                            if (g.All(x => x.Tag != "<<DELETED>>"))
+                            if (g.All(x => x.Tag != SnapshotItem.DeletedTag))
                             {
-                                var unittype = (DaysHoursOption)Enum.Parse(typeof(DaysHoursOption), last.UnitType);
-                                var newItem = new Result(g.Key.Pracownik, g.Key.Code, g.Key.ReasonCode, g.Key.Period, 0, unittype, "<<DELETED>>");
+                                var unitType = (DaysHoursOption)Enum.Parse(typeof(DaysHoursOption), last.UnitType);
+                                var newItem = new Result(g.Key.Pracownik, g.Key.Code, g.Key.ReasonCode, g.Key.Period, 0, unitType, SnapshotItem.DeletedTag);
                                 var pracownik = KadryModule.GetInstance(Session).Pracownicy.WgKodu[g.Key.Pracownik];
                                 if(pracownik != null)
                                 {
@@ -140,7 +137,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
                                 }
                                 
                                 if (period.IsIntersected(newItem.Period))
-                                    snapshot.Add((IAbsenceItem)newItem);
+                                    snapshot.Add(newItem);
                             }
                         }
                     }

@@ -9,7 +9,7 @@ using DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime;
 using DorbeNor.Enova.Export.VALTARO.VacationBalances;
 using DorbeNor.Enova.Export.VALTARO.WorkingTime;
 
-    namespace DorbeNor.Enova.Export.VALTARO
+namespace DorbeNor.Enova.Export.VALTARO
 {
     public class Snapshot : ExportVALTAROModule.SnapshotRow
     {
