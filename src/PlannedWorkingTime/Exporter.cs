@@ -93,16 +93,16 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
                 }
 
                 var exportModule = ExportVALTAROModule.GetInstance(this.Session);
-                foreach (var g in exportModule.Snapshots.GetPrevRange("IPlannedWorkingTimeItem", period, DateTime.Now).SelectMany(s => s.Items).GroupBy(g => (g.Pracownik, g.Period, g.Code)))
+                foreach (var g in exportModule.Snapshots.GetPrevRange(nameof(IPlannedWorkingTimeItem), period, DateTime.Now).SelectMany(s => s.Items).GroupBy(g => (g.Pracownik, g.Period, g.Code)))
                 {
                     if (!toReturn.Any(x => x.Pracownik == g.Key.Pracownik && x.Period == g.Key.Period && x.Code == g.Key.Code))
                     {
-                        var lastPracownik = g.OrderBy(x => x.Snapshot.DateTime).Last();
-                        if (lastPracownik.AcceptedExporters.HasFlag(this.ExpectedSupport) || this.ExpectedSupport == ExporterTypeOption.PlannedWorkingTimeTerminated)
+                        var last = g.OrderBy(x => x.Snapshot.DateTime).Last();
+                        if (last.AcceptedExporters.HasFlag(this.ExpectedSupport) || this.ExpectedSupport == ExporterTypeOption.PlannedWorkingTimeTerminated)
                         {
-                            if (g.All(x => x.Tag != "<<DELETED>>"))
+                            if (g.All(x => x.Tag != SnapshotItem.DeletedTag))
                             {
-                                var toAdd = new PlannedWorkingTimeCalculator.Result(g.Key.Pracownik, g.Key.Code, g.Key.Period, 0, "<<DELETED>>");
+                                var toAdd = new PlannedWorkingTimeCalculator.Result(g.Key.Pracownik, g.Key.Code, g.Key.Period, 0, SnapshotItem.DeletedTag);
                                 var pracownik = KadryModule.GetInstance(this.Session).Pracownicy.WgKodu[g.Key.Pracownik];
                                 if (pracownik != null)
                                 {
@@ -128,7 +128,7 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
                     return ExporterTypeOption.None;
                 }
 
-                var debitPeriod = new FromTo(new Date(period.To.Year, period.To.Month, 15), period.To.LastDayMonth());
+                var periodBeforePayday = new FromTo(new Date(period.To.Year, period.To.Month, 15), period.To.LastDayMonth());
                 if (!this.CheckAdditionalCondition(pracownik, "PlannedWorkingTime"))
                 {
                     return ExporterTypeOption.None;
@@ -136,8 +136,8 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
 
                 if (expected.HasFlag(ExporterTypeOption.PlannedWorkingTimeTerminated))
                 {
-                    if ((debitPeriod.Contains(pracownik[period.To].Etat.Okres.To) && pracownik[period.To].Etat.PracownikZwolniony) ||
-                        debitPeriod.Contains(pracownik[period.To].Etat.DataRozpPracy) ||
+                    if ((periodBeforePayday.Contains(pracownik[period.To].Etat.Okres.To) && pracownik[period.To].Etat.PracownikZwolniony) ||
+                        periodBeforePayday.Contains(pracownik[period.To].Etat.DataRozpPracy) ||
                         pracownik[okresZatrudnienia.To].Podatki.Koszty50Procent > Percent.Zero)
                     {
                         return ExporterTypeOption.PlannedWorkingTime | ExporterTypeOption.PlannedWorkingTimeTerminated;

@@ -20,17 +20,17 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
 
         private static IEnumerable<((string, FromTo, string), IPlannedWorkingTimeItem)> InternalCompare(Snapshot oldSnap, Snapshot newSnap, ExporterTypeOption view)
         {
-            var dictionaryNew = oldSnap?.Items.ToDictionary(s => (s.Pracownik, s.Period, s.Code))
+            var oldSnapItems = oldSnap?.Items.ToDictionary(s => (s.Pracownik, s.Period, s.Code))
                 ?? new System.Collections.Generic.Dictionary<(string, FromTo, string), SnapshotItem>();
-            var condition = newSnap.Items.Where(x => flagCondition((IPlannedWorkingTimeItem)x));
+            var acceptedItems = newSnap.Items.Where(x => flagCondition((IPlannedWorkingTimeItem)x));
 
             bool flagCondition(IPlannedWorkingTimeItem x) => x.AcceptedExporters.HasFlag(view) || (view == ExporterTypeOption.PlannedWorkingTimeTerminated && x.AcceptedExporters.HasFlag(ExporterTypeOption.PlannedWorkingTime));
 
-            var dictionaryOld = condition.ToDictionary(g => (g.Pracownik, g.Period, g.Code));
+            var newSnapItems = acceptedItems.ToDictionary(g => (g.Pracownik, g.Period, g.Code));
 
-            foreach (var newItem in dictionaryOld)
+            foreach (var newItem in newSnapItems)
             {
-                var oldItem = dictionaryNew.ContainsKey(newItem.Key) ? dictionaryNew[newItem.Key] : null;
+                var oldItem = oldSnapItems.ContainsKey(newItem.Key) ? oldSnapItems[newItem.Key] : null;
                 var curItem = newItem.Value;
 
                 if (oldItem == null)
@@ -43,7 +43,7 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
                     continue;
                 }
 
-                dictionaryNew.Remove(newItem.Key);
+                oldSnapItems.Remove(newItem.Key);
                 if (Math.Abs(oldItem.Units - curItem.Units) < 0.0001)
                 {
                     continue;
@@ -60,26 +60,22 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
         {
             var exportModule = ExportVALTAROModule.GetInstance(snapshot);
             var snaps = exportModule.Snapshots.GetPrevRange(snapshot, view).ToArray();
-            Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem> dictionaryNew = new Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem>();
+            Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem> result = new Dictionary<(string, FromTo, string), IPlannedWorkingTimeItem>();
 
             for (var i = snaps.FirstOrDefault()?.ExporterType == view ? 1 : 0; i < snaps.Length; i++)
             {
                 foreach (var item in InternalCompare(i > 0 ? snaps[i - 1] : null, snaps[i], view))
                 {
-                    var itemKey = item.Item1;
-                    var itemValue = item.Item2;
-                    dictionaryNew[itemKey] = itemValue;
+                    result[item.Item1] = item.Item2;
                 }
             }
 
             foreach (var item in InternalCompare(snaps.LastOrDefault(), snapshot, view))
             {
-                var itemKey = item.Item1;
-                var itemValue = item.Item2;
-                dictionaryNew[itemKey] = itemValue;
+                result[item.Item1] = item.Item2;
             }
 
-            return dictionaryNew.Values;
+            return result.Values;
         }
     }
 }
