@@ -24,7 +24,7 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
             Snapshot.SetPeriod(period);
             Snapshot.AddRange(Collector.Collect(period));
 
-            foreach (IVacationBalanceItem item in Snapshot.CompareWithPrevious().Cast<IVacationBalanceItem>())
+            foreach (IVacationBalanceItem item in Snapshot.CompareWithPrevious())
             {
                 yield return ProcessRecord(item);
                 counter++;
@@ -77,14 +77,13 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
             {
                 var data = new List<IVacationBalanceItem>();
                 var employees = KadryModule.GetInstance(Session).Pracownicy.WgKodu;
-                foreach (Pracownik item in employees)
+                foreach (Pracownik pracownik in employees)
                 {
-                    var ph = period.ToPeriods().BreakByYear();
-                    foreach (FromTo p in ph)
+                    foreach (FromTo p in period.ToPeriods().BreakByYear())
                     {
-                        foreach (VacationBalancesCalculator.Result result in VacationBalancesCalculator.Calculate(item, p))
+                        foreach (VacationBalancesCalculator.Result result in VacationBalancesCalculator.Calculate(pracownik, p))
                         {
-                            result.AcceptedExporters = CalculateExporterFlag(item, ExpectedSupport, p, result.Period);
+                            result.AcceptedExporters = CalculateExporterFlag(pracownik, ExpectedSupport, p, result.Period);
 
                             data.Add(result);
                         }

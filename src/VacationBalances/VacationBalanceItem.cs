@@ -36,8 +36,8 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
             Snapshot prevSnap = ExportVALTAROModule.GetInstance(snapshot).Snapshots.GetPrev(snapshot);
             var prevItems = prevSnap?.Items.Where(x => x.AcceptedExporters.HasFlag(view)).ToDictionary(x => (x.Pracownik, x.Period, x.Code))
                 ?? new Dictionary<(string Pracownik, FromTo Period, string Code), SnapshotItem>();
-            var snapsItem = snapshot.Items.Where(x => x.AcceptedExporters.HasFlag(view)).ToDictionary(g => (g.Pracownik, g.Period, g.Code));
-            foreach (var item in snapsItem)
+            var items = snapshot.Items.Where(x => x.AcceptedExporters.HasFlag(view)).ToDictionary(g => (g.Pracownik, g.Period, g.Code));
+            foreach (var item in items)
             {
                 var prevItem = prevItems.ContainsKey(item.Key) ? prevItems[item.Key] : null;
                 var newItem = item.Value;
@@ -69,8 +69,8 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
                 if (!pracownik[snapshot.Period.To].Etat.Okres.Contains(p.Value.Period))
                     continue;
 
-                DaysHoursOption buzeUnits = (DaysHoursOption)System.Enum.Parse(typeof(DaysHoursOption), p.Value.UnitType);
-                yield return new VacationBalancesCalculator.Result(p.Value.Pracownik, p.Value.Code, p.Value.Period, 0, buzeUnits);
+                DaysHoursOption unitType = (DaysHoursOption)System.Enum.Parse(typeof(DaysHoursOption), p.Value.UnitType);
+                yield return new VacationBalancesCalculator.Result(p.Value.Pracownik, p.Value.Code, p.Value.Period, 0, unitType);
             }
         }
     }

@@ -2,6 +2,7 @@ using Soneta.Business;
 using Soneta.Kadry;
 using Soneta.Kalend;
 using Soneta.Types;
+using DorbeNor.Enova.Export.VALTARO.Reports.Base;
 
 namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
 {
@@ -27,41 +28,41 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
                 foreach (var okres in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    LimitNieobecnosci? urlop = pracownik.Limity.Where(s => s.Definicja.Nazwa == "Urlop wypoczynkowy" && s.Okres.IsIntersected(okres) && s.Okres.IsIntersected(period))
+                    LimitNieobecnosci? urlop = pracownik.Limity.Where(s => s.Definicja.Nazwa == VALTAROConsts.HolidayLimitName && s.Okres.IsIntersected(okres) && s.Okres.IsIntersected(period))
                         .OrderBy(s => s.Okres)
                         .LastOrDefault();
-                    LimitNieobecnosci? urlopDodatkowy = pracownik.Limity.Where(s => s.Definicja.Nazwa == "Urlop wypoczynkowy dodatkowy" && s.Okres.IsIntersected(okres) && s.Okres.IsIntersected(period))
+                    LimitNieobecnosci? urlopDodatkowy = pracownik.Limity.Where(s => s.Definicja.Nazwa == VALTAROConsts.AdditionalHolidayLimitName && s.Okres.IsIntersected(okres) && s.Okres.IsIntersected(period))
                         .OrderBy(s => s.Okres)
                         .LastOrDefault();
                     Time time = Time.Zero;
-                    FromTo okres2 = FromTo.Empty;
+                    FromTo okresLimitu = FromTo.Empty;
                     if (urlop is not null)
                     {
                         time += urlop.PozostaloGodz;
-                        okres2 = okres2.OuterAdd(urlop.Okres);
+                        okresLimitu = okresLimitu.OuterAdd(urlop.Okres);
                     }
                     if (urlopDodatkowy is not null)
                     {
                         time += urlopDodatkowy.PozostaloGodz;
-                        okres2 = okres2.OuterAdd(urlopDodatkowy.Okres);
+                        okresLimitu = okresLimitu.OuterAdd(urlopDodatkowy.Okres);
                     }
                     if (time != Time.Zero)
                     {
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "2042", FromTo.Day(okres2.To), Math.Max(time.TotalHours, 0), DaysHoursOption.Hours));
+                        results.Add(new Result(pracownik.Kod, "2042", FromTo.Day(okresLimitu.To), Math.Max(time.TotalHours, 0), DaysHoursOption.Hours));
                     }
                     else
                     {
                         var dateTo = period.Contains(okres.To) ? okres.To : period.To;
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "2042", FromTo.Day(dateTo), 0, DaysHoursOption.Hours));
+                        results.Add(new Result(pracownik.Kod, "2042", FromTo.Day(dateTo), 0, DaysHoursOption.Hours));
                     }
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -69,25 +70,25 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    FromTo okres = HelperItems.GetOkres(historia, period);
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
                     var limityNieobecnosci = pracownik.Limity
-                        .Where(s => s.Definicja.Nazwa == "Urlop wypoczynkowy" && s.Okres.IsIntersected(okres))
+                        .Where(s => s.Definicja.Nazwa == VALTAROConsts.HolidayLimitName && s.Okres.IsIntersected(okres))
                         .OrderBy(s => s.Okres)
                         .ToArray();
-                    var limity = limityNieobecnosci.Aggregate(Time.Zero, (time, nieobecnosci) => time + nieobecnosci.LimitGodz);
+                    var limity = limityNieobecnosci.Aggregate(Time.Zero, (time, limit) => time + limit.LimitGodz);
                     if (limity != Time.Zero)
                     {
-                        FromTo okres2 = limityNieobecnosci.Aggregate(FromTo.Empty, (current, lim) => current.OuterAdd(lim.Okres));
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1731", FromTo.Day(okres2.To), Math.Max(limity.TotalHours, 0), DaysHoursOption.Hours));
+                        FromTo okresLimitu = limityNieobecnosci.Aggregate(FromTo.Empty, (current, lim) => current.OuterAdd(lim.Okres));
+                        results.Add(new Result(pracownik.Kod, "1731", FromTo.Day(okresLimitu.To), Math.Max(limity.TotalHours, 0), DaysHoursOption.Hours));
                     }
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -95,24 +96,24 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    FromTo okres = HelperItems.GetOkres(historia, period);
-                    var limity = pracownik.Limity.Where(s => s.Definicja.Nazwa == "Urlop wypoczynkowy dodatkowy" && s.Okres.IsIntersected(okres))
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
+                    var limity = pracownik.Limity.Where(s => s.Definicja.Nazwa == VALTAROConsts.AdditionalHolidayLimitName && s.Okres.IsIntersected(okres))
                         .OrderBy(s => s.Okres).ToArray();
                     LimitNieobecnosci? limit = limity.LastOrDefault();
 
                     if (limit?.LimitGodz is Time time)
                     {
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1734", FromTo.Day(limit.Okres.To), time.TotalHours, DaysHoursOption.Hours));
+                        results.Add(new Result(pracownik.Kod, "1734", FromTo.Day(limit.Okres.To), time.TotalHours, DaysHoursOption.Hours));
                     }
 
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -120,29 +121,29 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    FromTo okres = HelperItems.GetOkres(historia, period);
-                    (Time LastLimityOkres, FromTo okres2) = VacationBalancesHelper.GetLimityValue(pracownik, okres, "Urlop wypoczynkowy");
-                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, "Urlop wypoczynkowy dodatkowy");
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
+                    (Time limitValue, FromTo okresLimitu) = VacationBalancesHelper.GetLimityValue(pracownik, okres, VALTAROConsts.HolidayLimitName);
+                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, VALTAROConsts.AdditionalHolidayLimitName);
 
                     if (limit is not null && limit.PozostaloGodz <= Time.Zero)
                     {
-                        LastLimityOkres += limit.PozostaloGodz;
+                        limitValue += limit.PozostaloGodz;
                     }
 
-                    if (LastLimityOkres > Time.Zero)
+                    if (limitValue > Time.Zero)
                     {
-                        var days = Time.Max(LastLimityOkres, Time.Zero) / pracownik[okres.From].Etat.Kalendarz.NormaDobowa;
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1732", FromTo.Day(okres2.To), days, DaysHoursOption.Days));
+                        var days = Time.Max(limitValue, Time.Zero) / pracownik[okres.From].Etat.Kalendarz.NormaDobowa;
+                        results.Add(new Result(pracownik.Kod, "1732", FromTo.Day(okresLimitu.To), days, DaysHoursOption.Days));
                     }
 
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -150,28 +151,28 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    FromTo okres = HelperItems.GetOkres(historia, period);
-                    (Time LastLimityOkres, FromTo okres2) = VacationBalancesHelper.GetLimityValue(pracownik, okres, "Urlop wypoczynkowy dodatkowy");
-                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, "Urlop wypoczynkowy");
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
+                    (Time limitValue, FromTo okresLimitu) = VacationBalancesHelper.GetLimityValue(pracownik, okres, VALTAROConsts.AdditionalHolidayLimitName);
+                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, VALTAROConsts.HolidayLimitName);
 
                     if (limit is not null && limit.PozostaloGodz <= Time.Zero)
                     {
-                        LastLimityOkres += limit.PozostaloGodz;
+                        limitValue += limit.PozostaloGodz;
                     }
 
-                    if (LastLimityOkres > Time.Zero)
+                    if (limitValue > Time.Zero)
                     {
-                        var days = LastLimityOkres / pracownik[period.To].Etat.Kalendarz.NormaDobowa;
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1735", FromTo.Day(okres2.To), days, DaysHoursOption.Days));
+                        var days = limitValue / pracownik[period.To].Etat.Kalendarz.NormaDobowa;
+                        results.Add(new Result(pracownik.Kod, "1735", FromTo.Day(okresLimitu.To), days, DaysHoursOption.Days));
                     }
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -179,28 +180,28 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
-                    FromTo okres = HelperItems.GetOkres(historia, period);
-                    (Time LastLimityOkres, FromTo okres2) = VacationBalancesHelper.GetLimityValue(pracownik, okres, "Urlop wypoczynkowy");
-                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, "Urlop wypoczynkowy dodatkowy");
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
+                    (Time limitValue, FromTo okresLimitu) = VacationBalancesHelper.GetLimityValue(pracownik, okres, VALTAROConsts.HolidayLimitName);
+                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, VALTAROConsts.AdditionalHolidayLimitName);
 
                     if (limit is not null && limit.PozostaloGodz <= Time.Zero)
                     {
-                        LastLimityOkres += limit.PozostaloGodz;
+                        limitValue += limit.PozostaloGodz;
                     }
 
-                    if (LastLimityOkres > Time.Zero)
+                    if (limitValue > Time.Zero)
                     {
-                        var hours = Math.Max(LastLimityOkres.TotalHours, 0);
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1733", FromTo.Day(okres2.To), hours, DaysHoursOption.Hours));
+                        var hours = Math.Max(limitValue.TotalHours, 0);
+                        results.Add(new Result(pracownik.Kod, "1733", FromTo.Day(okresLimitu.To), hours, DaysHoursOption.Hours));
                     }
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -208,27 +209,27 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public List<Result> Check(Pracownik pracownik, FromTo period)
             {
-                List<Result> MonthlyOnlyList = new();
+                List<Result> results = new();
 
-                foreach (var historia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
+                foreach (var okresZatrudnienia in pracownik.Historia.Where(x => x.Etat.OkresZatrudnienia.IsIntersected(period))
                     .Select(x => x.Etat.OkresZatrudnienia).Distinct().ToList())
                 {
 
-                    FromTo okres = HelperItems.GetOkres(historia, period);
-                    (Time LastLimityOkres, FromTo okres2) = VacationBalancesHelper.GetLimityValue(pracownik, okres, "Urlop wypoczynkowy dodatkowy");
+                    FromTo okres = HelperItems.GetOkres(okresZatrudnienia, period);
+                    (Time limitValue, FromTo okresLimitu) = VacationBalancesHelper.GetLimityValue(pracownik, okres, VALTAROConsts.AdditionalHolidayLimitName);
 
-                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, "Urlop wypoczynkowy");
+                    LimitNieobecnosci? limit = VacationBalancesHelper.GetLastLimit(pracownik, okres, VALTAROConsts.HolidayLimitName);
 
                     if (limit is not null && limit.PozostaloGodz <= Time.Zero)
                     {
-                        LastLimityOkres += limit.PozostaloGodz;
+                        limitValue += limit.PozostaloGodz;
                     }
 
-                    if (LastLimityOkres > Time.Zero)
-                        MonthlyOnlyList.Add(new Result(pracownik.Kod, "1736", FromTo.Day(okres2.To), LastLimityOkres.TotalHours, DaysHoursOption.Hours));
+                    if (limitValue > Time.Zero)
+                        results.Add(new Result(pracownik.Kod, "1736", FromTo.Day(okresLimitu.To), limitValue.TotalHours, DaysHoursOption.Hours));
                 }
 
-                return MonthlyOnlyList;
+                return results;
             }
         }
 
@@ -236,20 +237,20 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
         {
             public static FromTo GetOkres(FromTo okresZatrudnienia, FromTo period)
             {
-                Date statDate = Date.Empty;
+                Date startDate = Date.Empty;
                 Date endDate = Date.Empty;
 
                 if (okresZatrudnienia.From < period.From.FirstDayYear())
-                    statDate = new(period.From.FirstDayYear());
+                    startDate = new(period.From.FirstDayYear());
                 else
-                    statDate = okresZatrudnienia.From;
+                    startDate = okresZatrudnienia.From;
 
                 if (okresZatrudnienia.To > period.From.LastDayYear())
                     endDate = new(period.From.LastDayYear());
                 else
                     endDate = okresZatrudnienia.To;
 
-                return new(statDate, endDate);
+                return new(startDate, endDate);
             }
         }
 

@@ -10,48 +10,48 @@ namespace DorbeNor.Enova.Export.VALTARO.VacationBalances
     {
         public static (Time, FromTo) GetLimityValue(Pracownik pracownik, FromTo okres, string nazwaLimitu)
         {
-            var limitNieobecnosciPrevious = pracownik.Limity
+            var firstLimit = pracownik.Limity
                 .Where(s => s.Definicja.Nazwa == nazwaLimitu && s.Okres.IsIntersected(okres))
                 .OrderBy(s => s.Okres).FirstOrDefault();
 
-            var nieobecnosci = pracownik.Limity
+            var limity = pracownik.Limity
                 .Where(s => s.Definicja.Nazwa == nazwaLimitu && s.Okres.IsIntersected(okres))
                 .OrderBy(s => s.Okres).ToArray();
 
             Time value = Time.Zero;
 
-            var limitNieobecnosci = pracownik.Limity
+            var lastLimit = pracownik.Limity
                 .Where(s => s.Definicja.Nazwa == nazwaLimitu)
                 .LastOrDefault(f => f.Okres.IsIntersected(okres));
 
-            if (limitNieobecnosciPrevious is null || limitNieobecnosci is null)
+            if (firstLimit is null || lastLimit is null)
             {
                 return (Time.Zero, FromTo.Empty);
             }
 
-            var usedTimeValue = nieobecnosci.Aggregate(Time.Zero, (time, nieobecnosci) => time + nieobecnosci.LimitGodz);
-            var plannedTimeValue = nieobecnosci.Aggregate(Time.Zero, (time, nieobecnosci) => time + nieobecnosci.WykorzystaneGodz);
+            var limitTimeValue = limity.Aggregate(Time.Zero, (time, limit) => time + limit.LimitGodz);
+            var usedTimeValue = limity.Aggregate(Time.Zero, (time, limit) => time + limit.WykorzystaneGodz);
 
-            if (limitNieobecnosciPrevious.PrzeniesienieGodz > Time.Zero)
+            if (firstLimit.PrzeniesienieGodz > Time.Zero)
             {
-                if (limitNieobecnosciPrevious.PrzeniesienieGodz > plannedTimeValue)
+                if (firstLimit.PrzeniesienieGodz > usedTimeValue)
                 {
-                    value = usedTimeValue;
+                    value = limitTimeValue;
                 }
                 else
                 {
-                    value = limitNieobecnosciPrevious.PrzeniesienieGodz - plannedTimeValue + usedTimeValue;
+                    value = firstLimit.PrzeniesienieGodz - usedTimeValue + limitTimeValue;
                 }
             }
             else
             {
-                if (usedTimeValue - plannedTimeValue > Time.Zero)
+                if (limitTimeValue - usedTimeValue > Time.Zero)
                 {
-                    value = (usedTimeValue - plannedTimeValue);
+                    value = (limitTimeValue - usedTimeValue);
                 }
             }
 
-            return (value, limitNieobecnosci.Okres);
+            return (value, lastLimit.Okres);
         }
 
         public static Soneta.Kalend.LimitNieobecnosci GetLastLimit(Pracownik pracownik, FromTo okres, string nazwaLimitu)
