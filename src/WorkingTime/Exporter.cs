@@ -14,6 +14,7 @@ using Soneta.Tools;
 using Soneta.Types;
 
 using DorbeNor.Enova.Export.VALTARO;
+using DorbeNor.Enova.Export.VALTARO.Reports.Base;
 using DorbeNor.Utils.Core.Parsers.Csv;
 using Soneta.Worktime.WorkingTime.Utility;
 
@@ -23,7 +24,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
     {
         private string fileName;
 
-        public Exporter(ISessionable sessionable, ExporterTypeOption exporter) : base(sessionable, global::DorbeNor.Enova.Export.VALTARO.Snapshot.New(sessionable, typeof(IWorkingTimeItem), "WorkingTime", exporter))
+        public Exporter(ISessionable sessionable, ExporterTypeOption exporter) : base(sessionable, Snapshot.New(sessionable, typeof(IWorkingTimeItem), VALTAROConsts.WorkingTimeName, exporter))
         {
             Collector = new CollectorImpl(sessionable.Session, exporter);
         }
@@ -59,11 +60,10 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             Snapshot.SetPeriod(period);
             Snapshot.AddRange(Collector.Collect(period));
 
-            foreach (IWorkingTimeItem info in Snapshot.CompareWithPrevious().Cast<IWorkingTimeItem>())
+            foreach (IWorkingTimeItem info in Snapshot.CompareWithPrevious())
             {
-                var result = ProcessRecord(info);
                 counter++;
-                yield return result;
+                yield return ProcessRecord(info);
             }
 
             yield return new string[] { "T", counter.ToString() };
@@ -85,12 +85,12 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 {
                     if (CheckAdditionalCondition(pracownik, "WorkingTime"))
                     {
-                        foreach (FromTo ft in pracownik.OkresZatrudnieniaEtatLubUmowa(period))
+                        foreach (FromTo okresZatrudnienia in pracownik.OkresZatrudnieniaEtatLubUmowa(period))
                         {
-                            foreach (WorkingTimeCalculator.Result result in WorkingTimeCalculator.Calculate(pracownik, ft))
+                            foreach (WorkingTimeCalculator.Result result in WorkingTimeCalculator.Calculate(pracownik, okresZatrudnienia))
                             {
                                 result.AcceptedExporters = CalculateExporterFlag(pracownik, ExpectedSupport);
-                                list.Add((IWorkingTimeItem)result);
+                                list.Add(result);
                             }
                         }
                     }

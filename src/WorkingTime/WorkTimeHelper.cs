@@ -9,9 +9,9 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
     {
         public static WorkingTimeDay GetDay1702(Date date, Pracownik pracownik)
         {
-            var kadr = new KalkulatorPracy(pracownik);
-            kadr.LoadOkres(new FromTo(date, date));
-            var dzien = kadr[date];
+            var kalkulator = new KalkulatorPracy(pracownik);
+            kalkulator.LoadOkres(new FromTo(date, date));
+            var dzien = kalkulator[date];
             if (dzien != null)
             {
                 FromTimes pracaDnia = FromTimes.Empty;
@@ -24,8 +24,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 var strefy = dzien.Where(x => kody.Contains(x.Definicja.Kod)).OrderBy(x => x.OdGodziny);
                 foreach (var strefa in strefy)
                 {
-                    var data = new FromTime(strefa.OdGodziny, strefa.Czas);
-                    pracaDnia = pracaDnia.Add(data);
+                    pracaDnia = pracaDnia.Add(new FromTime(strefa.OdGodziny, strefa.Czas));
                 }
 
                 pracaDnia = pracaDnia.ToFlat();
@@ -50,8 +49,8 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 }
                 else
                 {
-                    var pracPracownika = pracownik[date].Etat;
-                    var calendar = pracPracownika.Kalendarz;
+                    var etat = pracownik[date].Etat;
+                    var calendar = etat.Kalendarz;
                     var dzienKalendarza = calendar.Dni[date];
 
                     if (dzienKalendarza != null)
@@ -64,12 +63,12 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     }
                     else
                     {
-                        var defCal = pracPracownika.Kalendarz.DefinicjaDnia;
+                        var definicjaDnia = etat.Kalendarz.DefinicjaDnia;
 
                         return new WorkingTimeDay()
                         {
-                            TypDnia = defCal.Typ,
-                            OdGodziny = defCal.Praca.OdGodziny
+                            TypDnia = definicjaDnia.Typ,
+                            OdGodziny = definicjaDnia.Praca.OdGodziny
                         };
                     }
                 }
@@ -77,9 +76,9 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
         }
         public static WorkingTimeDay GetDay(Date date, Pracownik pracownik)
         {
-            var kadr = new KalkulatorPracy(pracownik);
-            kadr.LoadOkres(new FromTo(date, date));
-            var dzien = kadr[date];
+            var kalkulator = new KalkulatorPracy(pracownik);
+            kalkulator.LoadOkres(new FromTo(date, date));
+            var dzien = kalkulator[date];
             if (dzien != null)
             {
                 FromTimes pracaDnia = FromTimes.Empty;
@@ -87,8 +86,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 var strefy = dzien.Where(x => kody.Contains(x.Definicja.Kod)).OrderBy(x => x.OdGodziny);
                 foreach (var strefa in strefy)
                 {
-                    var data = new FromTime(strefa.OdGodziny, strefa.Czas);
-                    pracaDnia = pracaDnia.Add(data);
+                    pracaDnia = pracaDnia.Add(new FromTime(strefa.OdGodziny, strefa.Czas));
                 }
 
                 pracaDnia = pracaDnia.ToFlat();
@@ -113,8 +111,8 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 }
                 else
                 {
-                    var pracPracownika = pracownik[date].Etat;
-                    var calendar = pracPracownika.Kalendarz;
+                    var etat = pracownik[date].Etat;
+                    var calendar = etat.Kalendarz;
                     var dzienKalendarza = calendar.Dni[date];
 
                     if (dzienKalendarza != null)
@@ -127,12 +125,12 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     }
                     else
                     {
-                        var defCal = pracPracownika.Kalendarz.DefinicjaDnia;
+                        var definicjaDnia = etat.Kalendarz.DefinicjaDnia;
 
                         return new WorkingTimeDay()
                         {
-                            TypDnia = defCal.Typ,
-                            OdGodziny = defCal.Praca.OdGodziny
+                            TypDnia = definicjaDnia.Typ,
+                            OdGodziny = definicjaDnia.Praca.OdGodziny
                         };
                     }
                 }
@@ -145,7 +143,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
         public static Time GetGodzinyNiczyje(Dzien dzien, Pracownik pracownik, bool wszystkie = true)
         {
             List<string> listKodow;
-            Time nightHours = Time.Zero;
+            Time godzinyNiczyje = Time.Zero;
             if (wszystkie)
             {
                 listKodow = new List<string>() { "NDO", "PNDW", "NP" };
@@ -155,21 +153,20 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 listKodow = new List<string>() { "NP" };
             }
 
-            var busDataDzienPrzedwczoraj = GetDay(dzien.Data.AddDays(-1), pracownik);
-            FromTimes pracaOstatniegoDniaOkresu = FromTimes.Empty;
+            var dzienPoprzedni = GetDay(dzien.Data.AddDays(-1), pracownik);
+            FromTimes pracaDnia = FromTimes.Empty;
             foreach (var strefa in dzien.Where(x => x.Definicja.Kod == "PN" || x.Definicja.Kod == "LB").OrderBy(x => x.OdGodziny))
             {
-                var data = new FromTime(strefa.OdGodziny, strefa.Czas);
-                pracaOstatniegoDniaOkresu = pracaOstatniegoDniaOkresu.Add(data);
+                pracaDnia = pracaDnia.Add(new FromTime(strefa.OdGodziny, strefa.Czas));
             }
 
-            if (busDataDzienPrzedwczoraj.TypDnia == TypDnia.Swieto && dzien.Definicja.Typ == TypDnia.Normalny)
+            if (dzienPoprzedni.TypDnia == TypDnia.Swieto && dzien.Definicja.Typ == TypDnia.Normalny)
             {
                 Time nightHourStartTime = new Time(6, 00); // 06:00
-                pracaOstatniegoDniaOkresu = pracaOstatniegoDniaOkresu.ToFlat();
-                if (pracaOstatniegoDniaOkresu != FromTimes.Empty)
+                pracaDnia = pracaDnia.ToFlat();
+                if (pracaDnia != FromTimes.Empty)
                 {
-                    FromTime okresNoc = new FromTime(nightHourStartTime, pracaOstatniegoDniaOkresu.From - nightHourStartTime);
+                    FromTime okresNoc = new FromTime(nightHourStartTime, pracaDnia.From - nightHourStartTime);
 
                     foreach (var strefa in dzien.OrderBy(s => s.OdGodziny).Where(x => listKodow.Contains(x.Definicja.Kod)))
                     {
@@ -189,21 +186,21 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                             nUzyte = new FromTime(nUzyte.From, nUzyte.Time - dd);
                         }
-                        nightHours += nUzyte.Time;
+                        godzinyNiczyje += nUzyte.Time;
                     }
                 }
             }
 
-            var busDataDzien = GetDay(dzien.Data, pracownik);
-            var busDataDzienNastepny = GetDay(dzien.Data.AddDays(1), pracownik);
-            if (busDataDzien.OdGodziny == Time.Empty)
+            var dzienBiezacy = GetDay(dzien.Data, pracownik);
+            var dzienNastepny = GetDay(dzien.Data.AddDays(1), pracownik);
+            if (dzienBiezacy.OdGodziny == Time.Empty)
             {
-                busDataDzien.OdGodziny = GetGodzinaOdNajblizsza(dzien.Data, pracownik);
+                dzienBiezacy.OdGodziny = GetGodzinaOdNajblizsza(dzien.Data, pracownik);
             }
-            if (busDataDzienNastepny.TypDnia == TypDnia.Normalny && busDataDzien.TypDnia == TypDnia.Normalny && busDataDzien.OdGodziny < busDataDzienNastepny.OdGodziny)
+            if (dzienNastepny.TypDnia == TypDnia.Normalny && dzienBiezacy.TypDnia == TypDnia.Normalny && dzienBiezacy.OdGodziny < dzienNastepny.OdGodziny)
             {
-                var czasGodzinNiczyjych = new FromTime(busDataDzien.OdGodziny, busDataDzienNastepny.OdGodziny - busDataDzien.OdGodziny);
-                var noc = new FromTime(busDataDzien.OdGodziny, new Time(24, 00));
+                var czasGodzinNiczyjych = new FromTime(dzienBiezacy.OdGodziny, dzienNastepny.OdGodziny - dzienBiezacy.OdGodziny);
+                var noc = new FromTime(dzienBiezacy.OdGodziny, new Time(24, 00));
                 foreach (var strefa in dzien.OrderBy(s => s.OdGodziny).Where(x => listKodow.Contains(x.Definicja.Kod)))
                 {
                     if (noc.Contain(strefa.OdGodziny) && noc.Contain(strefa.OdGodziny + strefa.Czas)) continue;
@@ -234,25 +231,25 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                         Trace.WriteLine($"{pracownik.Kod} dzien: {dzien.Data}", "LOG EXPORT");
                     }
 
-                    nightHours += nUzyte.Time;
+                    godzinyNiczyje += nUzyte.Time;
                 }
             }
 
-            if (busDataDzienPrzedwczoraj.TypDnia != TypDnia.Swieto && busDataDzien.TypDnia == TypDnia.Normalny && dzien.Any(x => listKodow.Contains(x.Definicja.Kod)))
+            if (dzienPoprzedni.TypDnia != TypDnia.Swieto && dzienBiezacy.TypDnia == TypDnia.Normalny && dzien.Any(x => listKodow.Contains(x.Definicja.Kod)))
             {
                 var od = GetGodzinaOdNajblizsza(dzien.Data, pracownik);
-                if (od < pracaOstatniegoDniaOkresu.From)
+                if (od < pracaDnia.From)
                 {
-                    FromTime czasGodzinNiczyjych = new FromTime(od, pracaOstatniegoDniaOkresu.From - od);
+                    FromTime czasGodzinNiczyjych = new FromTime(od, pracaDnia.From - od);
                     foreach (var strefa in dzien.Where(x => listKodow.Contains(x.Definicja.Kod) && czasGodzinNiczyjych.IsIntersection(new FromTime(x.OdGodziny, x.Czas))))
                     {
                         var nUzyte = new FromTime(strefa.OdGodziny, strefa.Czas).Intersection(czasGodzinNiczyjych);
-                        nightHours += nUzyte.Time;
+                        godzinyNiczyje += nUzyte.Time;
                     }
                 }
             }
 
-            return nightHours;
+            return godzinyNiczyje;
         }
 
         /// <summary>
@@ -264,14 +261,14 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
             foreach (var day in skan.OrderByDescending(x => x))
             {
-                var obj = GetDay(day, pracownik);
-                if ((obj.OdGodziny != Time.Zero && obj.OdGodziny != Time.Empty) || obj.TypDnia == TypDnia.Swieto)
+                var dzien = GetDay(day, pracownik);
+                if ((dzien.OdGodziny != Time.Zero && dzien.OdGodziny != Time.Empty) || dzien.TypDnia == TypDnia.Swieto)
                 {
-                    if (obj.TypDnia == TypDnia.Normalny && obj.OdGodziny != Time.Empty)
+                    if (dzien.TypDnia == TypDnia.Normalny && dzien.OdGodziny != Time.Empty)
                     {
-                        return obj.OdGodziny;
+                        return dzien.OdGodziny;
                     }
-                    if (obj.TypDnia == TypDnia.Swieto)
+                    if (dzien.TypDnia == TypDnia.Swieto)
                     {
                         return new Time(6, 00);
                     }
@@ -286,18 +283,18 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
             foreach (var day in skan.OrderByDescending(x => x))
             {
-                var obj = GetDay1702(day, pracownik);
-                if ((obj.OdGodziny != Time.Zero && obj.OdGodziny != Time.Empty) || obj.TypDnia == TypDnia.Swieto)
+                var dzien = GetDay1702(day, pracownik);
+                if ((dzien.OdGodziny != Time.Zero && dzien.OdGodziny != Time.Empty) || dzien.TypDnia == TypDnia.Swieto)
                 {
-                    if (obj.TypDnia == TypDnia.Wolny && (obj.OdGodziny != Time.Zero || obj.OdGodziny != Time.Empty))
+                    if (dzien.TypDnia == TypDnia.Wolny && (dzien.OdGodziny != Time.Zero || dzien.OdGodziny != Time.Empty))
                     {
-                        return obj.OdGodziny;
+                        return dzien.OdGodziny;
                     }
-                    if (obj.TypDnia == TypDnia.Normalny && obj.OdGodziny != Time.Empty)
+                    if (dzien.TypDnia == TypDnia.Normalny && dzien.OdGodziny != Time.Empty)
                     {
-                        return obj.OdGodziny;
+                        return dzien.OdGodziny;
                     }
-                    if (obj.TypDnia == TypDnia.Swieto)
+                    if (dzien.TypDnia == TypDnia.Swieto)
                     {
                         return new Time(6, 00);
                     }

@@ -26,7 +26,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             kalkulator.KalkPlanu.LoadOkres(period);
             kalkulator.KalkPracy.LoadOkres(period);
 
-            var lastOk = FromTo.Empty;
+            var okresRozliczeniowy = FromTo.Empty;
             var lastMonth = YearMonth.Empty;
 
             foreach (Soneta.Types.Date day in period)
@@ -35,20 +35,20 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 {
                     switch (item)
                     {
-                        case ISettlmentPeriodItem settlmentItem:
+                        case ISettlementPeriodItem settlementItem:
                             {
-                                if (lastOk == FromTo.Empty)
+                                if (okresRozliczeniowy == FromTo.Empty)
                                 {
-                                    lastOk = OkresRozliczeniowyPracownika.WyliczOkresRozliczeniowy(pracownik, day);
-                                    var zatrudnienie = pracownik.OkresZatrudnieniaEtatLubUmowa(lastOk).ToFlat();
-                                    lastOk = zatrudnienie.Outer.Intersection(lastOk);
+                                    okresRozliczeniowy = OkresRozliczeniowyPracownika.WyliczOkresRozliczeniowy(pracownik, day);
+                                    var zatrudnienie = pracownik.OkresZatrudnieniaEtatLubUmowa(okresRozliczeniowy).ToFlat();
+                                    okresRozliczeniowy = zatrudnienie.Outer.Intersection(okresRozliczeniowy);
                                 }
 
-                                if (day != lastOk.To)
+                                if (day != okresRozliczeniowy.To)
                                     break;
 
-                                var periodResults = settlmentItem.Check(pracownik, lastOk, kalkulator.KalkPracy, kalkulator.KalkPlanu);
-                                lastOk = FromTo.Empty;
+                                var periodResults = settlementItem.Check(pracownik, okresRozliczeniowy, kalkulator.KalkPracy, kalkulator.KalkPlanu);
+                                okresRozliczeniowy = FromTo.Empty;
                                 foreach (var periodResult in periodResults.Where(res => res != null))
                                     yield return periodResult;
                                 break;
@@ -88,16 +88,16 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
         public class Result : IWorkingTimeItem, ISnapshotItem
         {
-            public Result(string pracownikKod, string code, Soneta.Types.Date period, Time time)
-                : this(pracownikKod, code, FromTo.Day(period), time)
+            public Result(string pracownikKod, string code, Soneta.Types.Date data, Time time)
+                : this(pracownikKod, code, FromTo.Day(data), time)
             { }
 
-            public Result(string pracownikKod, string code, FromTo period, double unit)
+            public Result(string pracownikKod, string code, FromTo period, double units)
             {
                 Pracownik = pracownikKod;
                 Code = code;
                 Period = period;
-                Units = unit;
+                Units = units;
             }
 
             public Result(string pracownikKod, string code, FromTo period, Time time)
@@ -121,7 +121,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             public Time Nadgodziny { get; set; }
             public Time PrzeniesioneNadgodziny { get; set; }
             public Time Wyjscia { get; set; }
-            public Time Odpracownia { get; set; }
+            public Time Odpracowania { get; set; }
         }
 
         interface IDailyItem
@@ -139,7 +139,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             Result Check(Pracownik pracownik, FromTo okres);
         }
 
-        interface ISettlmentPeriodItem
+        interface ISettlementPeriodItem
         {
             IEnumerable<Result> Check(Pracownik pracownik, FromTo okres
                 , KalkulatorPracy kPracy, KalkulatorPlanu kPlanu);
@@ -245,7 +245,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     case "Dzień wolny/Day off" when dzienPracy.Data.DayOfWeek == DayOfWeek.Saturday:
                     case "Wolne za sob/Day off for Sat":
                         {
-                            var safeResult = Time.Zero;
+                            var czasDnia = Time.Zero;
                             result = Time.Zero;
 
                             var okNoc = Noc();
@@ -259,25 +259,25 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                     case "NDO":
                                     case "PND":
                                     case "PNDW":
-                                        if (safeResult < new Time(8, 00))
+                                        if (czasDnia < new Time(8, 00))
                                         {
-                                            safeResult = safeResult + item.Czas;
-                                            if (safeResult > new Time(8, 00) && item.Definicja.Kod == "NP")
+                                            czasDnia = czasDnia + item.Czas;
+                                            if (czasDnia > new Time(8, 00) && item.Definicja.Kod == "NP")
                                             {
                                                 if (FromTime.OkresPracy(item).IsIntersection(okNoc))
                                                 {
-                                                    var safeCzas = new FromTime(item.OdGodziny + item.Czas - (safeResult - new Time(8, 00)), safeResult - new Time(8, 00)).Intersection(okNoc).Time;
-                                                    result = result + safeCzas;
+                                                    var czasNocny = new FromTime(item.OdGodziny + item.Czas - (czasDnia - new Time(8, 00)), czasDnia - new Time(8, 00)).Intersection(okNoc).Time;
+                                                    result = result + czasNocny;
                                                 }
                                                 else if(FromTime.OkresPracy(item).IsIntersection(okNoc2))
                                                 {
-                                                    var safeCzas = new FromTime(item.OdGodziny + item.Czas - (safeResult - new Time(8, 00)), safeResult - new Time(8, 00)).Intersection(okNoc2).Time;
-                                                    result = result + safeCzas;
+                                                    var czasNocny = new FromTime(item.OdGodziny + item.Czas - (czasDnia - new Time(8, 00)), czasDnia - new Time(8, 00)).Intersection(okNoc2).Time;
+                                                    result = result + czasNocny;
                                                 }
                                             }
 
                                         }
-                                        else if (safeResult >= new Time(8, 00) && item.Definicja.Kod == "NP")
+                                        else if (czasDnia >= new Time(8, 00) && item.Definicja.Kod == "NP")
                                         {
                                             if (FromTime.OkresPracy(item).IsIntersection(okNoc))
                                             {
@@ -359,7 +359,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 return null;
             }
         }
-        class Item_1723 : ISettlmentPeriodItem
+        class Item_1723 : ISettlementPeriodItem
         {
             public IEnumerable<Result> Check(Pracownik pracownik, FromTo okres
                 , KalkulatorPracy kPracy, KalkulatorPlanu kPlanu)
@@ -429,20 +429,20 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     }
                     #endregion
                     #region 1723_2
-                    var safeCzas = WorkTimeHelper.GetGodzinyNiczyje(dzien, pracownik, false);
-                    if (safeCzas > Time.Zero)
-                        Trace.WriteLine($"Dla {pracownik}, dodano na 1723 z dnia {dzien.Data} ilosc godzin: {safeCzas}");
-                    result = result + safeCzas;
+                    var godzinyNiczyje = WorkTimeHelper.GetGodzinyNiczyje(dzien, pracownik, false);
+                    if (godzinyNiczyje > Time.Zero)
+                        Trace.WriteLine($"Dla {pracownik}, dodano na 1723 z dnia {dzien.Data} ilosc godzin: {godzinyNiczyje}");
+                    result = result + godzinyNiczyje;
                     #endregion
                 }
-                int codehaha = 0;
+                int countHolidayOnSaturday = 0;
                 int countDayOff = 0;
                 foreach (var dzien in okres)
                 {
                     if (new KalkulatorKalendarza(pracownik[dzien].Etat.Kalendarz)[dzien].Definicja.Nazwa == "Święto/Statutory Holiday"
                     && dzien.DayOfWeek == DayOfWeek.Saturday)
                     {
-                        codehaha++;
+                        countHolidayOnSaturday++;
                     }
 
                     if (kPlanu[dzien].Definicja.Nazwa == "Day off for pub.hol.on Saturd")
@@ -474,19 +474,19 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                     }
                 }
-                int h = pracownik[okres.To].Etat.Kalendarz.NormaDobowa.TotalMinutes;
+                int normaDobowa = pracownik[okres.To].Etat.Kalendarz.NormaDobowa.TotalMinutes;
                 if(!czyBrakNieobecn)
                 {
-                    if (codehaha > countDayOff)
-                        result = result + new Time((int)((codehaha - countDayOff) * (h) * pracownik[okres.To].Etat.Wymiar.Value));
+                    if (countHolidayOnSaturday > countDayOff)
+                        result = result + new Time((int)((countHolidayOnSaturday - countDayOff) * normaDobowa * pracownik[okres.To].Etat.Wymiar.Value));
                 }
 
                 var real = new KalkulatorKodeksowyPracownika(pracownik).Norma(okres).Czas;
 
                 var teoretyczny = new KalkulatorPlanu(pracownik).Norma(okres);
 
-                var wymaganyPodTrescPolki = new Time((int)((codehaha - countDayOff) * (h) * pracownik[okres.To].Etat.Wymiar.Value));
-                var roznicaTeoretyczna = teoretyczny.Czas - wymaganyPodTrescPolki - real;
+                var czasZaSwietaWSobote = new Time((int)((countHolidayOnSaturday - countDayOff) * normaDobowa * pracownik[okres.To].Etat.Wymiar.Value));
+                var roznicaTeoretyczna = teoretyczny.Czas - czasZaSwietaWSobote - real;
 
                 if (roznicaTeoretyczna > Time.Zero)
                     result = result + roznicaTeoretyczna;
@@ -497,7 +497,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             }
         }
 
-        class Item_1722 : ISettlmentPeriodItem
+        class Item_1722 : ISettlementPeriodItem
         {
             public IEnumerable<Result> Check(Pracownik pracownik, FromTo okres, KalkulatorPracy kPracy, KalkulatorPlanu kPlanu)
             {
@@ -543,7 +543,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             }
         }
 
-        class Item_1721 : ISettlmentPeriodItem
+        class Item_1721 : ISettlementPeriodItem
         {
             public IEnumerable<Result> Check(Pracownik pracownik, FromTo okres, KalkulatorPracy kPracy, KalkulatorPlanu kPlanu)
             {
@@ -591,17 +591,16 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 FromTimes Dzien()
                 {
                     var noc = pracownik[dzienPracy.Data].Etat.Kalendarz.Nocne;
-                    var czy = dzienPracy.Any(tc => tc.Definicja.Kod == "PN");
                     return FromTimes.New(new FromTime(WorkTimeHelper.GetGodzinaOdNajblizsza1702(dzienPracy.Data, pracownik), new Time(24, 00)))
                         .Sub(new FromTime(noc.Od, noc.Limit));
                 }
 
-                var FromTimesString = Dzien();
+                var czasDzienny = Dzien();
 
                 Time czasPraca = Time.Zero;
-                Time czasDoPlykowka = Time.Zero;
+                Time czasDoOdbioru = Time.Zero;
                 Time czasPrzeniesione = Time.Zero;
-                var hPracownika = pracownik[dzienPracy.Data];
+                var historia = pracownik[dzienPracy.Data];
 
                 switch (dzienPracy.Definicja.Nazwa)
                 {
@@ -613,20 +612,20 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                 {
                                     case "NP":
                                         // czas standardowy                                        
-                                        czasPraca = czasPraca + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                        czasPraca = czasPraca + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                         break;
                                     case "NDO":
-                                        czasDoPlykowka = czasDoPlykowka + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                        czasDoOdbioru = czasDoOdbioru + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                         break;
                                     case "PND":
-                                        czasPrzeniesione = czasPrzeniesione + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                        czasPrzeniesione = czasPrzeniesione + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                         break;
                                     default:
                                         break;
                                 }
                             }
 
-                            if (czasPraca + czasDoPlykowka + czasPrzeniesione > Time.Zero && czasPraca > Time.Zero)
+                            if (czasPraca + czasDoOdbioru + czasPrzeniesione > Time.Zero && czasPraca > Time.Zero)
                             {
                                 return new Result(pracownik.Kod, "1702", dzienPracy.Data, Time.Min(czasPraca, new Time(8, 00)));
                             }
@@ -646,7 +645,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                     case "PND":
                                         if (czasWynagrodzeniaZaSobote < new Time(8, 00))
                                         {
-                                            czasWynagrodzeniaZaSobote = czasWynagrodzeniaZaSobote + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                            czasWynagrodzeniaZaSobote = czasWynagrodzeniaZaSobote + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                             if (czasWynagrodzeniaZaSobote > new Time(8, 00) && item.Definicja.Kod == "NP")
                                             {
                                                 czasPraca += (czasWynagrodzeniaZaSobote - new Time(8, 00));
@@ -654,7 +653,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                         }
                                         else if (czasWynagrodzeniaZaSobote >= new Time(8, 00) && item.Definicja.Kod == "NP")
                                         {
-                                            czasPraca = czasPraca + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                            czasPraca = czasPraca + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                         }
                                         break;
                                 }
@@ -664,7 +663,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                 return new Result(pracownik.Kod, "1702", dzienPracy.Data, czasPraca);
                             break;
                         }
-                    case "Dzień wolny/Day off" when dzienPracy.Data.DayOfWeek != DayOfWeek.Saturday && dzienPracy.Data.DayOfWeek != DayOfWeek.Sunday && hPracownika.Etat.Zaszeregowanie.Wymiar != Fraction.One:
+                    case "Dzień wolny/Day off" when dzienPracy.Data.DayOfWeek != DayOfWeek.Saturday && dzienPracy.Data.DayOfWeek != DayOfWeek.Sunday && historia.Etat.Zaszeregowanie.Wymiar != Fraction.One:
                         {
                             czasWynagrodzeniaZaSobote = Time.Zero;
                             czasPraca = Time.Zero;
@@ -677,7 +676,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                     case "PND":
                                         if (czasWynagrodzeniaZaSobote < new Time(8, 00))
                                         {
-                                            czasWynagrodzeniaZaSobote = czasWynagrodzeniaZaSobote + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                            czasWynagrodzeniaZaSobote = czasWynagrodzeniaZaSobote + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                             if (czasWynagrodzeniaZaSobote > new Time(8, 00) && item.Definicja.Kod == "NP")
                                             {
                                                 czasPraca += (czasWynagrodzeniaZaSobote - new Time(8, 00));
@@ -685,7 +684,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                         }
                                         else if (czasWynagrodzeniaZaSobote >= new Time(8, 00) && item.Definicja.Kod == "NP")
                                         {
-                                            czasPraca = czasPraca + FromTimesString.Intersection(FromTime.OkresPracy(item)).Time;
+                                            czasPraca = czasPraca + czasDzienny.Intersection(FromTime.OkresPracy(item)).Time;
                                         }
                                         break;
                                 }
@@ -841,7 +840,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
             }
         }
 
-        class Item_1705_1706 : ISettlmentPeriodItem
+        class Item_1705_1706 : ISettlementPeriodItem
         {
             public IEnumerable<Result> Check(Pracownik pracownik, FromTo okres, KalkulatorPracy kPracy, KalkulatorPlanu kPlanu)
             {
@@ -852,7 +851,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                 var strefaTime = StrefyTime(kPracy, okres);
 
-                var praca = kPracy.Praca(okres).Czas + strefaTime.Odpracownia - strefaTime.Wyjscia;
+                var praca = kPracy.Praca(okres).Czas + strefaTime.Odpracowania - strefaTime.Wyjscia;
 
                 var nieprzepracoweTygodnie = TrimWeek(pracownik, okres);
 
@@ -868,7 +867,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                     yield break;
                 else
                 {
-                    result = new Time((int)przekraczaGranice.TotalMinutes);
+                    result = new Time(przekraczaGranice.TotalMinutes);
                 }
 
 
@@ -906,7 +905,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                                 break;
                             case "OWP":
                             case "PRZ":
-                                result.Odpracownia = result.Odpracownia + item.Czas;
+                                result.Odpracowania = result.Odpracowania + item.Czas;
                                 break;
                         }
                     }
@@ -997,9 +996,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
                 if (zegarPraca == Time.Zero && odCzasuPracySpecjalny == Time.Zero)
                     return null;
 
-                var czas = new Time(8, 00);
-
-                return new Result(pracownik.Kod, "1780", dzienPracy.Data, czas);
+                return new Result(pracownik.Kod, "1780", dzienPracy.Data, new Time(8, 00));
             }
         }
     }
