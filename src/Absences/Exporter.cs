@@ -8,6 +8,7 @@ using Soneta.Kalend;
 using Soneta.Kasa;
 using Soneta.Types;
 using Soneta.Ksiega;
+using DorbeNor.Enova.Export.VALTARO.Reports.Base;
 using DorbeNor.Utils.Core.Parsers.Csv;
 using Renci.SshNet.Common;
 using System.IO;
@@ -23,7 +24,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
     {
         string fileName;
         public Exporter(ISessionable sessionable, ExporterTypeOption exporter)
-            : base(sessionable, Snapshot.New(sessionable, typeof(IAbsenceItem), "Absences", exporter))
+            : base(sessionable, Snapshot.New(sessionable, typeof(IAbsenceItem), VALTAROConsts.AbsencesName, exporter))
         {
             Collector = new CollectorImpl(sessionable.Session,exporter);
         }

@@ -29,20 +29,19 @@ public class Logic
 
     public List<IReportRow> Execute()
     {
-        RowCondition condition = new FieldCondition.Equal("Name", "Absences");
+        RowCondition condition = new FieldCondition.Equal("Name", VALTAROConsts.AbsencesName);
 
         var snapshots = _exportVALTAROModule.Snapshots.WgDateTime[condition].ToList().Where(x => _parameters.Period.Contains(new Date(x.DateTime))).ToList();
         List<SnapshotItem> diff = new();
 
         foreach (var snapshot in snapshots)
         {
-            var items = Diff(snapshot);
-            diff.AddRange(items);
+            diff.AddRange(Diff(snapshot));
         }
 
         foreach (var item in diff)
         {
-            ProcesSnapshotItem(item);
+            ProcessSnapshotItem(item);
         }
 
         return Rows;
@@ -50,11 +49,10 @@ public class Logic
 
     public List<SnapshotItem> Diff(Snapshot snapshot)
     {
-        var items = snapshot.CompareWithPrevious().ToList();
-        return items.Select(x => (SnapshotItem)x).ToList();
+        return snapshot.CompareWithPrevious().Select(x => (SnapshotItem)x).ToList();
     }
 
-    private void ProcesSnapshotItem(SnapshotItem snapshotItem)
+    private void ProcessSnapshotItem(SnapshotItem snapshotItem)
     {
         Pracownik pracownik = _kadryModule.Pracownicy.WgKodu[snapshotItem.Pracownik];
 
@@ -65,7 +63,7 @@ public class Logic
         string name2 = "";
         bool isDeleted = false;
 
-        if (snapshotItem.Tag == "<<DELETED>>")
+        if (snapshotItem.Tag == SnapshotItem.DeletedTag)
         {
 
             RowCondition conditionSnapshotItems = new FieldCondition.Equal("Pracownik", snapshotItem.Pracownik);
@@ -75,7 +73,7 @@ public class Logic
             conditionSnapshotItems &= new FieldCondition.Equal("Period.To", snapshotItem.Period.To);
             conditionSnapshotItems &= new FieldCondition.Equal("ReasonCode", snapshotItem.ReasonCode);
             conditionSnapshotItems &= new FieldCondition.NotEqual("Units", 0);
-            conditionSnapshotItems &= new FieldCondition.NotEqual("Tag", "<<DELETED>>");
+            conditionSnapshotItems &= new FieldCondition.NotEqual("Tag", SnapshotItem.DeletedTag);
 
             snapshotItem = _exportVALTAROModule.SnapshotItems.WgSnapshot[conditionSnapshotItems].FirstOrDefault();
             isDeleted = true;
@@ -118,18 +116,18 @@ public class Logic
             days = snapshotItem.Units;
         }
 
-        string xtDays = "";
-        string xtHours = "";
+        string daysText = "";
+        string hoursText = "";
 
         if (isDeleted)
         {
-            xtDays = "-" + days.ToString();
-            xtHours = "-" + hours.ToString();
+            daysText = "-" + days.ToString();
+            hoursText = "-" + hours.ToString();
         }
         else
         {
-            xtDays = days.ToString();
-            xtHours = hours.ToString();
+            daysText = days.ToString();
+            hoursText = hours.ToString();
         }
         
         ReportRow row = new()
@@ -142,8 +140,8 @@ public class Logic
             Type = name2,
             DateFrom = snapshotItem.Period.From.ToDateFormat(),
             DateTo = snapshotItem.Period.To.ToDateFormat(),
-            Days = xtDays,
-            Hours = xtHours,
+            Days = daysText,
+            Hours = hoursText,
         };
 
         Rows.Add(row);

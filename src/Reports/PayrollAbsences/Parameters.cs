@@ -18,9 +18,9 @@ public class Parameters : BaseParameters
         set
         {
             var fromTo = value;
-            if (fromTo.From.Year < 1900)
+            if (fromTo.From.Year < VALTAROConsts.EarliestYearPossible)
             {
-                fromTo = FromTo.Year(1900);
+                fromTo = FromTo.Year(VALTAROConsts.EarliestYearPossible);
             }
 
             period = fromTo;

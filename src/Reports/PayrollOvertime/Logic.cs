@@ -1,4 +1,5 @@
 using ClosedXML.Excel;
+using DorbeNor.Enova.Export.VALTARO.Reports.Base;
 using DorbeNor.Enova.Export.VALTARO.Reports.Helpers;
 using Soneta.Business;
 using Soneta.Kadry;
@@ -28,7 +29,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
         public void Execute(XLWorkbook workbook)
         {
            
-            RowCondition condition = new FieldCondition.Equal("Name", "WorkingTime");
+            RowCondition condition = new FieldCondition.Equal("Name", VALTAROConsts.WorkingTimeName);
             var workTimeSnapshots = ExportVALTAROModule.Snapshots.WgDateTime[condition].ToList();
 
             var (periodSnapshot, startPeriodSnapshot) = RetrieveRequiredSnapshots(workTimeSnapshots, _parameters.Period);
@@ -57,10 +58,10 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                 var monthFromTo = month.ToFromTo();
                 foreach (var worker in differenceSnapshotItems.Where(x => monthFromTo.IsIntersected(x.Period)).GroupBy(x => x.Pracownik))
                 {
-                    var PracownikCode = worker.ToHashSet().FirstOrDefault()?.Pracownik;
-                    var pracownik = KadryModule.Pracownicy.WgKodu[PracownikCode];
+                    var pracownikKod = worker.ToHashSet().FirstOrDefault()?.Pracownik;
+                    var pracownik = KadryModule.Pracownicy.WgKodu[pracownikKod];
                     if (pracownik is null) continue;
-                    var period1 = CalculateNorm(month, pracownik[monthFromTo.From].Etat.Okres);
+                    var employmentInMonth = CalculateNorm(month, pracownik[monthFromTo.From].Etat.Okres);
                     var periodNorm = CalculateNorm(month, new FromTo(pracownik[monthFromTo.From].Etat.Okres.From, pracownik[monthFromTo.To].Etat.Okres.To));
 
                     double NumberOfHoursOverPartTimeLimit = CalculateDifference(differenceSnapshotItems, pracownik, periodNorm, "1704");
@@ -77,7 +78,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                     if (isNonZero)
                     {
                         var kalkulator = new KalkulatorPracy(pracownik);
-                        kalkulator.LoadOkres(period1);
+                        kalkulator.LoadOkres(employmentInMonth);
                         var reportRowsForMonth = new List<ReportRow>();
                         var pracHistorias = pracownik.Historia.Where(w => w.Aktualnosc.From <= month.LastDay && w.Aktualnosc.To >= month.FirstDay);
                         var firstPracHistory = pracHistorias.FirstOrDefault();
@@ -85,12 +86,12 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                         if (firstPracHistory.ID != lastPracHistory.ID &&
                             (lastPracHistory.Etat.Wymiar.Value != firstPracHistory.Etat.Wymiar.Value ||
                              lastPracHistory.Etat.Kalendarz.ID != firstPracHistory.Etat.Kalendarz.ID ||
-                             lastPracHistory.Pracownik.Features.GetHistory("Grade Code")[monthFromTo.From] != firstPracHistory.Pracownik.Features.GetHistory("Grade Code")[monthFromTo.To]))
+                             lastPracHistory.Pracownik.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[monthFromTo.From] != firstPracHistory.Pracownik.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[monthFromTo.To]))
                         {
-                            var lastPracHistory2 = pracownik[month.FirstDay];
+                            var currentPracHistory = pracownik[month.FirstDay];
                             foreach (var w in pracHistorias)
                             {
-                                lastPracHistory2 = w;
+                                currentPracHistory = w;
                                 var historyFromTo = w.Aktualnosc.Intersection(monthFromTo);
                                 var row = new ReportRow();
                                 var norma = kalkulator.Plan.Norma(historyFromTo).Czas;
@@ -98,14 +99,14 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                                 row.ID = pracownik.Kod;
                                 row.FirstName = pracownik.Imie;
                                 row.Surname = pracownik.Nazwisko;
-                                row.FTE = lastPracHistory2.Etat.Wymiar.ToString();
+                                row.FTE = currentPracHistory.Etat.Wymiar.ToString();
                                 row.StartDate = historyFromTo.From.ToDateFormat();
                                 row.EndDate = historyFromTo.To.ToDateFormat();
-                                row.CC = pracownik.Features.GetHistory("CC")[Date.Today].ToString();
-                                row.Grade = w.Pracownik.Features.GetHistory("Grade Code")[historyFromTo.From].ToString();
+                                row.CC = pracownik.Features.GetHistory(VALTAROConsts.CCFeatureName)[Date.Today].ToString();
+                                row.Grade = w.Pracownik.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[historyFromTo.From].ToString();
                                 row.LineManager = KierownikHelper.GetKierownik(pracownik)?.NazwiskoImię ?? "";
                                 row.WorkingTimeNorm = norma.ToString();
-                                row.WorkingTimeSystem = lastPracHistory2.Etat.Kalendarz.Features.GetString("Nazwa EN");
+                                row.WorkingTimeSystem = currentPracHistory.Etat.Kalendarz.Features.GetString("Nazwa EN");
                                 row.NumberOfHoursOverPartTimeLimit = CalculateDifference(differenceSnapshotItems, pracownik, historyFromTo, "1704");
                                 row.OvertimeHoursToBePaid50Percent = CalculateDifference(differenceSnapshotItems, pracownik, historyFromTo, "1702");
                                 row.HoursOverPartTimeLimitToBePaid50Percent = CalculateDifference(differenceSnapshotItems, pracownik, historyFromTo, "1705");
@@ -123,20 +124,20 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                         }
                         else
                         {
-                            var lastPracHistory2 = pracownik[month.FirstDay];
+                            var currentPracHistory = pracownik[month.FirstDay];
                             var row = new ReportRow();
-                            var nomra = kalkulator.Plan.Norma(period1).Czas;
+                            var norma = kalkulator.Plan.Norma(employmentInMonth).Czas;
                             row.ID = pracownik.Kod;
                             row.FirstName = pracownik.Imie;
                             row.Surname = pracownik.Nazwisko;
-                            row.FTE = lastPracHistory2.Etat.Wymiar.ToString();
-                            row.StartDate = period1.From.ToDateFormat();
+                            row.FTE = currentPracHistory.Etat.Wymiar.ToString();
+                            row.StartDate = employmentInMonth.From.ToDateFormat();
                             row.EndDate = month.LastDay.ToDateFormat();
-                            row.CC = pracownik.Features.GetHistory("CC")[Date.Today].ToString();
-                            row.Grade = pracownik.Features.GetHistory("Grade Code")[month.LastDay].ToString();
+                            row.CC = pracownik.Features.GetHistory(VALTAROConsts.CCFeatureName)[Date.Today].ToString();
+                            row.Grade = pracownik.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[month.LastDay].ToString();
                             row.LineManager = KierownikHelper.GetKierownik(pracownik)?.NazwiskoImię ?? "";
-                            row.WorkingTimeNorm = nomra.ToString();
-                            row.WorkingTimeSystem = lastPracHistory2.Etat.Kalendarz.Features.GetString("Nazwa EN");
+                            row.WorkingTimeNorm = norma.ToString();
+                            row.WorkingTimeSystem = currentPracHistory.Etat.Kalendarz.Features.GetString("Nazwa EN");
 
                             row.NumberOfHoursOverPartTimeLimit = NumberOfHoursOverPartTimeLimit;
                             row.OvertimeHoursToBePaid50Percent = OvertimeHoursToBePaid50Percent;
@@ -148,7 +149,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                             row.UnderHoursIntern = UnderHoursIntern;
                             if (row.WorkingTimeSystem == "Intern")
                             {
-                                row.SumOfWorkingHoursIntern = (kalkulator.Plan.Norma(period1).Czas.TotalHours + row.AdditionalHoursIntern - Math.Abs(row.UnderHoursIntern)).RoundToTwoDecimalPlaces();
+                                row.SumOfWorkingHoursIntern = (kalkulator.Plan.Norma(employmentInMonth).Czas.TotalHours + row.AdditionalHoursIntern - Math.Abs(row.UnderHoursIntern)).RoundToTwoDecimalPlaces();
                             }
                             if (!row.OnlyZeroValues())
                             {
@@ -197,9 +198,9 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                         var month = monthToReportRowList.Key;
                         var monthFromTo = month.ToFromTo();
                         var employmentPeriod = worker[monthFromTo.From].Etat.Okres;
-                        var period1 = CalculateNorm(month, employmentPeriod);
+                        var employmentInMonth = CalculateNorm(month, employmentPeriod);
                         var kalkulator = new KalkulatorPracy(worker);
-                        kalkulator.LoadOkres(period1);
+                        kalkulator.LoadOkres(employmentInMonth);
                         var row = new ReportRow
                         {
                             ID = worker.Kod,
@@ -208,16 +209,16 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                             FTE = worker[month.LastDay].Etat.Wymiar.ToString(),
                             StartDate = month.FirstDay.ToDateFormat(),
                             EndDate = month.LastDay.ToDateFormat(),
-                            CC = worker.Features.GetHistory("CC")[Date.Today].ToString(),
-                            Grade = worker.Features.GetHistory("Grade Code")[month.LastDay].ToString(),
+                            CC = worker.Features.GetHistory(VALTAROConsts.CCFeatureName)[Date.Today].ToString(),
+                            Grade = worker.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[month.LastDay].ToString(),
                             LineManager = KierownikHelper.GetKierownik(worker)?.NazwiskoImię ?? "",
-                            WorkingTimeNorm = kalkulator.Plan.Norma(period1).Czas.ToString(),
+                            WorkingTimeNorm = kalkulator.Plan.Norma(employmentInMonth).Czas.ToString(),
                             WorkingTimeSystem = worker[month.LastDay].Etat.Kalendarz.Features.GetString("Nazwa EN")
                         };
 
                         if (row.WorkingTimeSystem == "Intern")
                         {
-                            row.SumOfWorkingHoursIntern = (kalkulator.Plan.Norma(period1).Czas.TotalHours).RoundToTwoDecimalPlaces();
+                            row.SumOfWorkingHoursIntern = (kalkulator.Plan.Norma(employmentInMonth).Czas.TotalHours).RoundToTwoDecimalPlaces();
                         }
                         yearMonthToReportRowListMap[month].Add(row);
                     }
@@ -225,20 +226,20 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
             }
         }
 
-        public FromTo CalculateNorm(YearMonth month, FromTo employementPeriod)
+        public FromTo CalculateNorm(YearMonth month, FromTo employmentPeriod)
         {
             var from = month.FirstDay;
-            if (employementPeriod.From.Month == month.Month && employementPeriod.From.Year == month.Year)
+            if (employmentPeriod.From.Month == month.Month && employmentPeriod.From.Year == month.Year)
             {
-                from = employementPeriod.From;
+                from = employmentPeriod.From;
             }
             else
             {
                 from = new Date(month.FirstDay);
             }
 
-            var to = employementPeriod.To.Month == month.Month && employementPeriod.To.Year == month.Year
-                ? employementPeriod.To
+            var to = employmentPeriod.To.Month == month.Month && employmentPeriod.To.Year == month.Year
+                ? employmentPeriod.To
                 : new Date(month.LastDay);
             return new FromTo(from, to);
         }
@@ -299,18 +300,18 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
             }
         }
 
-        private (Snapshot, Snapshot) RetrieveRequiredSnapshots(IEnumerable<Snapshot> absenceSnapshots, FromTo period)
+        private (Snapshot, Snapshot) RetrieveRequiredSnapshots(IEnumerable<Snapshot> snapshots, FromTo period)
         {
-            var periodSnapshots = absenceSnapshots.Where(x => period.Contains(new Date(x.DateTime))).ToList().OrderByDescending(x => x.DateTime);
+            var periodSnapshots = snapshots.Where(x => period.Contains(new Date(x.DateTime))).ToList().OrderByDescending(x => x.DateTime);
             var periodSnapshot = periodSnapshots.FirstOrDefault(); //finalSnapshotForMonth
-            var secondLastPeriodSnapshot = periodSnapshots.LastOrDefault();
+            var firstPeriodSnapshot = periodSnapshots.LastOrDefault();
             if (periodSnapshot is null)
             {
                 return (null, null);
             }
-            var allOrderedSnapshot = absenceSnapshots.OrderBy(x => x.DateTime).ToList();
-            var secondLastPeriodSnapshotIndex = allOrderedSnapshot.IndexOf(secondLastPeriodSnapshot);
-            var startPeriodSnapshot = allOrderedSnapshot.ElementAtOrDefault(secondLastPeriodSnapshotIndex - 1);
+            var allOrderedSnapshot = snapshots.OrderBy(x => x.DateTime).ToList();
+            var firstPeriodSnapshotIndex = allOrderedSnapshot.IndexOf(firstPeriodSnapshot);
+            var startPeriodSnapshot = allOrderedSnapshot.ElementAtOrDefault(firstPeriodSnapshotIndex - 1);
             return (periodSnapshot, startPeriodSnapshot);
         }
 

@@ -33,13 +33,10 @@ public class PayrollOvertimeWorker
             throw new System.Exception("Brak danych z NGA w zadanym okresie / There are no NGA data in given period.");
         }
 
-        var data = new byte[] { };
-
         using (var stream = new MemoryStream())
         {
             workbook.SaveAs(stream);
-            data = stream.ToArray();
-            return new NamedStream(fileName.Replace("/", "."), data);
+            return new NamedStream(fileName.Replace("/", "."), stream.ToArray());
         }
     }
 }
