@@ -1,4 +1,3 @@
-using StaticNames = DorbeNor.Enova.Export.VALTARO.Reports.Base.VALTAROConsts;
 using Soneta.Types;
 using System;
 

@@ -42,15 +42,15 @@ namespace DorbeNor.Enova.Export.VALTARO
             var passwordAuthMethod = new PasswordAuthenticationMethod(User, Password);
             var keyAuthMethod = string.IsNullOrEmpty(PrivateKeyPath) ? null : new PrivateKeyAuthenticationMethod(User, new PrivateKeyFile(PrivateKeyPath, PrivateKeyPassword ?? string.Empty));
 
-            using (var ftpClient = new SftpClient(new ConnectionInfo(Host, 22, User, new AuthenticationMethod[] { passwordAuthMethod, keyAuthMethod }.OfType<AuthenticationMethod>().ToArray())))
+            using (var sftp = new SftpClient(new ConnectionInfo(Host, 22, User, new AuthenticationMethod[] { passwordAuthMethod, keyAuthMethod }.OfType<AuthenticationMethod>().ToArray())))
             {
-                ftpClient.HostKeyReceived += (sender, e) => e.CanTrust = e.FingerPrintSHA256 == HostKeyFingerprint.TrimPrefix("SHA256:");
-                ftpClient.Connect();
-                string firstNExists = ftpClient.ListDirectory("/").Take(10).Aggregate(string.Empty,
+                sftp.HostKeyReceived += (sender, e) => e.CanTrust = e.FingerPrintSHA256 == HostKeyFingerprint.TrimPrefix("SHA256:");
+                sftp.Connect();
+                string firstItems = sftp.ListDirectory("/").Take(10).Aggregate(string.Empty,
                     (s, file) =>
                         s + file.FullName +
                         Environment.NewLine);
-                return "Current server working directory items: " + firstNExists;
+                return "Current server working directory items: " + firstItems;
             }
         }
     }

@@ -10,8 +10,7 @@ namespace DorbeNor.Enova.Export.VALTARO
     {
         public static Stream GetTaskDefinition()
         {
-            var ass2 = Assembly.GetAssembly(typeof(Resources));
-            return ass2.GetManifestResourceStream(typeof(Resources).Namespace + @".Resources.TaskDefinition_VALTARO.xml");
+            return Assembly.GetAssembly(typeof(Resources)).GetManifestResourceStream(typeof(Resources).Namespace + @".Resources.TaskDefinition_VALTARO.xml");
         }
 
 

@@ -33,9 +33,9 @@ namespace DorbeNor.Enova.Export.VALTARO
 
             public object GetListNieobecnosc()
             {
-                var v = KalendModule.GetInstance(this).Nieobecnosci.WgZrodlo.CreateView();
+                var view = KalendModule.GetInstance(this).Nieobecnosci.WgZrodlo.CreateView();
 
-                var item = new LookupInfo.TableItem(v, RowCondition.Empty, "Info");
+                var item = new LookupInfo.TableItem(view, RowCondition.Empty, "Info");
                 item.ViewInfoType = typeof(ReadOnlyViewInfo);
                 return item;
             }
@@ -50,29 +50,28 @@ namespace DorbeNor.Enova.Export.VALTARO
             Target = ActionTarget.ToolbarWithText)]
         public object Test()
         {
-            var par = QueryContextInformation.Create(
-                (TestAbsenceConditionWorkerParams pars) =>
+            return QueryContextInformation.Create(
+                (TestAbsenceConditionWorkerParams parameters) =>
                 {
-                    var r = Context.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
-                    if (r == null) return null;
+                    var mapping = Context.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
+                    if (mapping == null) return null;
 
-                    if (r.Module.AbsMappings.GetMapping(pars.Nieobecnosc) != r)
+                    if (mapping.Module.AbsMappings.GetMapping(parameters.Nieobecnosc) != mapping)
                     {
-                        return $"Warunek nie jest spełniony";
+                        return "Warunek nie jest spełniony";
                     }
                     else { 
-                        return $"Warunek jest spełniony"; 
+                        return "Warunek jest spełniony"; 
                     }
                 }
                 );
-            return par;
         }
 
         public static bool IsEnabledTest(Context ctx)
         {
-            var r = ctx.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
-            if (r == null) return false;
-            return !string.IsNullOrWhiteSpace(r.Condition);
+            var mapping = ctx.Get<INavigatorContext>(false)?.FocusedRow as AbsenceMapping;
+            if (mapping == null) return false;
+            return !string.IsNullOrWhiteSpace(mapping.Condition);
         }
 
         public static bool IsVisibleTest(UILocation location)

@@ -59,9 +59,9 @@ namespace DorbeNor.Enova.Export.VALTARO.Config
 
         public void UpdateDefaultDefinition()
         {
-            using (Stream taskDefinitionStrem = Resources.GetTaskDefinition())
+            using (Stream taskDefinitionStream = Resources.GetTaskDefinition())
             {
-                Import(taskDefinitionStrem);
+                Import(taskDefinitionStream);
             }
         }
 
@@ -70,7 +70,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Config
             using (var r = new XmlTextReader(content))
             {
                 r.WhitespaceHandling = WhitespaceHandling.Significant;
-                new SessionReader(Session).Read((XmlReader)r);
+                new SessionReader(Session).Read(r);
             }
         }
     }
