@@ -158,8 +158,6 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                             }
                         }
 
-                        // calculations done
-                        // report rows filled
                         if (reportRowsForMonth.Count > 0)
                         {
                             if (!yearMonthsAndReportRows.ContainsKey(month))
