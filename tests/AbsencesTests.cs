@@ -35,6 +35,12 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
                 "T,2"
             }, host.Export(ExporterTypeOption.Absences));
             Assert.Contains(host.LastSnapshot.Items, i => i.Pracownik == "P003" && i.Tag == SnapshotItem.DeletedTag);
+
+            // entered again, then removed again: the removal is sent once more
+            host.Load("<Pracownik Kod='P003'><Nieobecnosc Definicja='ZCH' Okres='2024-01-29..2024-02-02' ZwolnieniePrzyczyna='ChorobaWlasna' /></Pracownik>");
+            host.Export(ExporterTypeOption.Absences);
+            host.Execute("delete Nieobecnosc " + host.Row<Nieobecnosc>(n => n.Pracownik.Kod == "P003").ID);
+            Assert.Equal("P003,P003PL027,AB,2024-01-29,2024-02-02,1101,01,,,0.00,HOURS,,,,No", host.Export(ExporterTypeOption.Absences)[1]);
         }
 
         [Fact]

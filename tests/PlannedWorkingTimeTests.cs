@@ -31,6 +31,12 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
                 "T,2"
             }, host.Export(ExporterTypeOption.PlannedWorkingTime));
             Assert.Contains(host.LastSnapshot.Items, i => i.Period.From.Day == 13 && i.Tag == SnapshotItem.DeletedTag);
+
+            // planned again, then removed again: the removal is sent once more
+            host.Load("<Pracownik Kod='P001'><DzienPlanu Data='2024-01-13' Definicja='Dzień pracy/Work day' OdGodziny='9:00' Czas='6:00' /></Pracownik>");
+            host.Export(ExporterTypeOption.PlannedWorkingTime);
+            host.Execute("delete DzienPlanu " + host.Row<DzienPlanu>(d => d.Data.Day == 13).ID);
+            Assert.Equal("P001,P001PL027,ST,2024-01-13,2024-01-13,PLWL,01,,,,,,,,No", host.Export(ExporterTypeOption.PlannedWorkingTime)[1]);
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Absences
                         var last = g.OrderBy(x => x.Snapshot.DateTime).Last();
                         if (last.AcceptedExporters.HasFlag(ExpectedSupport) || ExpectedSupport == ExporterTypeOption.AbsencesTerminated)
                         {
-                            if (g.All(x => x.Tag != SnapshotItem.DeletedTag))
+                            if (last.Tag != SnapshotItem.DeletedTag)
                             {
                                 var unitType = (DaysHoursOption)Enum.Parse(typeof(DaysHoursOption), last.UnitType);
                                 var newItem = new Result(g.Key.Pracownik, g.Key.Code, g.Key.ReasonCode, g.Key.Period, 0, unitType, SnapshotItem.DeletedTag);

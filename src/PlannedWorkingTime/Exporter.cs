@@ -100,7 +100,7 @@ namespace DorbeNor.Enova.Export.VALTARO.PlannedWorkingTime
                         var last = g.OrderBy(x => x.Snapshot.DateTime).Last();
                         if (last.AcceptedExporters.HasFlag(this.ExpectedSupport) || this.ExpectedSupport == ExporterTypeOption.PlannedWorkingTimeTerminated)
                         {
-                            if (g.All(x => x.Tag != SnapshotItem.DeletedTag))
+                            if (last.Tag != SnapshotItem.DeletedTag)
                             {
                                 var toAdd = new PlannedWorkingTimeCalculator.Result(g.Key.Pracownik, g.Key.Code, g.Key.Period, 0, SnapshotItem.DeletedTag);
                                 var pracownik = KadryModule.GetInstance(this.Session).Pracownicy.WgKodu[g.Key.Pracownik];
