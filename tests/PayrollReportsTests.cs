@@ -60,6 +60,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         public void AbsencesReportListsWhatEachAbsencesExportSentInThePeriod()
         {
             host.Export(ExporterTypeOption.Absences);
+            var first = host.LastSnapshot;
             host.Execute("delete Nieobecnosc " + host.Row<Soneta.Kalend.Nieobecnosc>(n => n.Definicja.Kod == "UWYP").ID);
             host.Execute("delete Nieobecnosc " + host.Row<Soneta.Kalend.Nieobecnosc>(n => n.Pracownik.Kod == "P003").ID);
             host.Load("<Pracownik Kod='P001'><Nieobecnosc Definicja='UWYP' Okres='2024-01-08..2024-01-12' Dni='4' /></Pracownik>");
@@ -79,6 +80,11 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
                 "P001 Kowalski Jan 08.01.2024 12.01.2024 Annual leave 1001 Holiday 4 40:00",
                 "P003 Wiśniewski Piotr 29.01.2024 02.02.2024 Sick leave 1101 Illness -5 -40:00",
             }, sheet.RowsUsed().Where(r => r.RowNumber() > 3).Select(r => string.Join(" ", r.Cells(1, 10).Select(c => c.GetString()))));
+
+            // without the first export the removal has no earlier item to show, and is listed as it was sent
+            host.Execute("delete Snapshot " + first.ID);
+            sheet = Report("Nieobecności - raport dla payroll", $"Period={System.DateTime.Today:yyyy-MM-dd}..{System.DateTime.Today:yyyy-MM-dd}");
+            Assert.Equal("P003 Wiśniewski Piotr 29.01.2024 02.02.2024  1101  -5 -40:00", string.Join(" ", sheet.RowsUsed().Last().Cells(1, 10).Select(c => c.GetString())));
         }
     }
 }

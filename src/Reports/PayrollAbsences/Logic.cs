@@ -75,7 +75,7 @@ public class Logic
             conditionSnapshotItems &= new FieldCondition.NotEqual("Units", 0);
             conditionSnapshotItems &= new FieldCondition.NotEqual("Tag", SnapshotItem.DeletedTag);
 
-            snapshotItem = _exportVALTAROModule.SnapshotItems.WgSnapshot[conditionSnapshotItems].FirstOrDefault();
+            snapshotItem = _exportVALTAROModule.SnapshotItems.WgSnapshot[conditionSnapshotItems].FirstOrDefault() ?? snapshotItem;
             isDeleted = true;
         }
 
