@@ -73,7 +73,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                     double AdditionalHoursIntern = CalculateDifference(differenceSnapshotItems, pracownik, periodNorm, "1737");
                     double UnderHoursIntern = CalculateDifference(differenceSnapshotItems, pracownik, periodNorm, "1738");
 
-                    var isNonZero = NumberOfHoursOverPartTimeLimit + OvertimeHoursToBePaid50Percent + HoursOverPartTimeLimitToBePaid50Percent + OvertimeHoursToBePaid100Percent + HoursOverPartTimeLimitToBePaid100Percent + NumberOfNightHours + AdditionalHoursIntern + UnderHoursIntern != 0;
+                    var isNonZero = new[] { NumberOfHoursOverPartTimeLimit, OvertimeHoursToBePaid50Percent, HoursOverPartTimeLimitToBePaid50Percent, OvertimeHoursToBePaid100Percent, HoursOverPartTimeLimitToBePaid100Percent, NumberOfNightHours, AdditionalHoursIntern, UnderHoursIntern }.Any(x => x != 0);
 
                     if (isNonZero)
                     {
@@ -121,6 +121,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                                 }
                                 reportRowsForMonth.Add(row);
                             }
+                            workers.Add(pracownik);
                         }
                         else
                         {
@@ -132,7 +133,7 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                             row.Surname = pracownik.Nazwisko;
                             row.FTE = currentPracHistory.Etat.Wymiar.ToString();
                             row.StartDate = employmentInMonth.From.ToDateFormat();
-                            row.EndDate = month.LastDay.ToDateFormat();
+                            row.EndDate = employmentInMonth.To.ToDateFormat();
                             row.CC = pracownik.Features.GetHistory(VALTAROConsts.CCFeatureName)[Date.Today].ToString();
                             row.Grade = pracownik.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[month.LastDay].ToString();
                             row.LineManager = KierownikHelper.GetKierownik(pracownik)?.NazwiskoImię ?? "";
@@ -205,8 +206,8 @@ namespace DorbeNor.Enova.Export.VALTARO.Reports.PayrollOvertime
                             FirstName = worker.Imie,
                             Surname = worker.Nazwisko,
                             FTE = worker[month.LastDay].Etat.Wymiar.ToString(),
-                            StartDate = month.FirstDay.ToDateFormat(),
-                            EndDate = month.LastDay.ToDateFormat(),
+                            StartDate = employmentInMonth.From.ToDateFormat(),
+                            EndDate = employmentInMonth.To.ToDateFormat(),
                             CC = worker.Features.GetHistory(VALTAROConsts.CCFeatureName)[Date.Today].ToString(),
                             Grade = worker.Features.GetHistory(VALTAROConsts.GradeCodeFeatureName)[month.LastDay].ToString(),
                             LineManager = KierownikHelper.GetKierownik(worker)?.NazwiskoImię ?? "",

@@ -24,9 +24,9 @@ public class ReportRow : Base.IReportRow
     public string EndDate { get; set; }
     public bool OnlyZeroValues()
     {
-        return (NumberOfHoursOverPartTimeLimit + OvertimeHoursToBePaid50Percent 
-            + HoursOverPartTimeLimitToBePaid50Percent + OvertimeHoursToBePaid100Percent 
-            + HoursOverPartTimeLimitToBePaid100Percent + NumberOfNightHours
-            + AdditionalHoursIntern + UnderHoursIntern) == 0;
+        return new[] { NumberOfHoursOverPartTimeLimit, OvertimeHoursToBePaid50Percent,
+            HoursOverPartTimeLimitToBePaid50Percent, OvertimeHoursToBePaid100Percent,
+            HoursOverPartTimeLimitToBePaid100Percent, NumberOfNightHours,
+            AdditionalHoursIntern, UnderHoursIntern }.All(x => x == 0);
     }
 }
