@@ -102,6 +102,17 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
         }
 
         [Fact]
+        public void DayOffForAnEarlierSaturdayHolidayAddsNoHoursWhenThePlanKeepsTheNorm()
+        {
+            // February has no Saturday holiday: Friday 9th is off for January's, Saturday 10th is planned instead
+            var items = Calculate("<DefinicjaDnia Nazwa='Day off for pub.hol.on Saturd' Typ='Wolny' />" + Employee("T02", "Podstawowy",
+                "<DzienPlanu Data='2024-02-09' Definicja='Day off for pub.hol.on Saturd' />" +
+                "<DzienPlanu Data='2024-02-10' Definicja='Dzień pracy/Work day' OdGodziny='8:00' Czas='8:00' />"), "2024-02-01..2024-02-29", "1723");
+
+            Assert.Empty(items);
+        }
+
+        [Fact]
         public void PartTimeHoursOverTheDailyLimitArePaidOnWorkDaysAndDaysOff()
         {
             var items = Calculate("<Kalendarz Nazwa='Pol etatu' NormaDobowa='4:00' NocneOd='22:00' NocneLimit='8:00' />" + Employee("T02", "Pol etatu",

@@ -485,7 +485,7 @@ namespace DorbeNor.Enova.Export.VALTARO.WorkingTime
 
                 var teoretyczny = new KalkulatorPlanu(pracownik).Norma(okres);
 
-                var czasZaSwietaWSobote = new Time((int)((countHolidayOnSaturday - countDayOff) * normaDobowa * pracownik[okres.To].Etat.Wymiar.Value));
+                var czasZaSwietaWSobote = new Time((int)(Math.Max(0, countHolidayOnSaturday - countDayOff) * normaDobowa * pracownik[okres.To].Etat.Wymiar.Value));
                 var roznicaTeoretyczna = teoretyczny.Czas - czasZaSwietaWSobote - real;
 
                 if (roznicaTeoretyczna > Time.Zero)
