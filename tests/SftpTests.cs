@@ -28,6 +28,11 @@ namespace DorbeNor.Enova.Export.VALTARO.Tests
 
             var store = Assert.IsType<FtpDataStore>(new ExporterEnovaConfig(host.Session).GetDataStoreForExe());
             Assert.Equal((sftp["SFTP_HOST"], sftp["SFTP_USER"], sftp["SFTP_PASSWORD"], sftp["SFTP_DIR"]), (store.Host, store.User, store.Password, store.Directory));
+
+            store.Directory = sftp["SFTP_DIR"].TrimEnd('/');
+            store.Store(host.LastSnapshot.FileName, host.LastSnapshot.FileData);
+            Assert.Equal((byte[])host.LastSnapshot.FileData, File.ReadAllBytes(uploaded));
+            File.Delete(uploaded);
         }
 
         [Fact]

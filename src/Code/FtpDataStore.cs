@@ -31,7 +31,7 @@ namespace DorbeNor.Enova.Export.VALTARO
                 sftp.Connect();
                 using (var stream = new MemoryStream(data))
                 {
-                    sftp.UploadFile(stream, Directory + name);
+                    sftp.UploadFile(stream, string.IsNullOrEmpty(Directory) || Directory.EndsWith("/") ? Directory + name : Directory + "/" + name);
                     SentMail = true;
                 }
             }
